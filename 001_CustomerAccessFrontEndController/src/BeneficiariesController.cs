@@ -1,0 +1,25 @@
+using System.Diagnostics.CodeAnalysis;
+using CustomerAccess.FrontEnd.Model;
+using CustomerAccess.Model.Clients;
+using System.Web.Mvc;
+
+namespace CustomerAccess.FrontEnd.Controllers
+{
+    [HandleError(View = "Error")]
+
+    public class BeneficiariesController : Controller
+    {
+        public ActionResult Index()
+        {
+            return View();
+        }
+
+        public ActionResult Beneficiaries(string id)
+        {
+            using (var clients = new GenericHttpClient<Beneficiaries, string>("ClientsService/Beneficiaries?appId="+id+"&user="+GetUser()))
+            {
+                return PartialView("~/Views/Beneficiaries/_Beneficiaries.cshtml", clients.GestListAsync());
+            }
+        }
+    }
+}
