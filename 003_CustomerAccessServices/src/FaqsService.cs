@@ -43,7 +43,7 @@ namespace CustomerAccess.Services
                 {
                     try
                     {
-                        _FaqsRepository = _repository = new FaqsRepository(context);
+                        _repository = _FaqsRepository = new FaqsRepository(context);
                         var auditRepository = new AuditObjectsRepository(context);
 
                         _FaqsRepository.Insert(entity);

@@ -90,7 +90,6 @@ namespace CustomerAccess.Services
             var Logo = iTextSharp.text.Image.GetInstance(System.AppDomain.CurrentDomain.BaseDirectory + "/images/logo.png");
 
             Logo.ScaleAbsolute(165, 70);
-            Logo.ScaleToFitHeight = false;
 
             // Relies on Document already being created; before that PageWidth is -1.
             var HeaderTable = GenerateTable(this.PageWidth, new float[] { 65, 35 });
@@ -136,7 +135,6 @@ namespace CustomerAccess.Services
             var signature = iTextSharp.text.Image.GetInstance(System.AppDomain.CurrentDomain.BaseDirectory + "/images/firma.png");
 
             signature.ScaleAbsolute(165, 70);
-            signature.ScaleToFitHeight = false;
 
             var SignatureTable = GenerateTable(this.PageWidth, new float[] { 40, 60 });
 
@@ -244,7 +242,7 @@ namespace CustomerAccess.Services
             this.RightMargin = -38;
             this.TopMargin = 2;
             this.BottomMargin = 8;
-            this.BackgroundColor = BaseColor.WHITE;
+            this.BackgroundColor = BaseColor.White;
 
             this.FooterFont = FontFactory.GetFont("Verdana", 10, iTextSharp.text.Font.NORMAL,new BaseColor(0, 0, 0));
             this.HeaderFont = FontFactory.GetFont("Verdana", 9, iTextSharp.text.Font.NORMAL, new BaseColor(119, 118, 118));
@@ -274,7 +272,7 @@ namespace CustomerAccess.Services
         }
 
         //Helper methods for report generation
-        protected PdfPTable GenerateTable(float width, float[] colWidths)
+        protected PdfPTable GenerateTable(float width, params float[] colWidths)
         {
             // Relative column widths: { 65, 35 } splits the row 65% and 35%.
             PdfPTable table = new PdfPTable(colWidths);

@@ -130,7 +130,7 @@ namespace CustomerAccess.Repository.Repositories
         /// </summary>
         public eStatusCreate ValidateClientInfo(string DocType, string DocNumber, string Sex, string policy, string user, string dateBirth)
         {
-            var validate = eStatusCreate.IncompleteInformation;
+            var validate = eStatusCreate.NotClient;
             GenericDbContext context = GetContext();
 
             IPoliciesRepository _policyRepository = new PoliciesRepository(context);
@@ -149,20 +149,20 @@ namespace CustomerAccess.Repository.Repositories
                 bool dni = context.Users.Where(u => u.DocNumber.Trim() == DocNumber && u.Policy.Trim() == policy).Count() > 0;
                 if (_users1 != null || dni)
                 {
-                    validate = eStatusCreate.UserThere;
+                    validate = eStatusCreate.UserExist;
                 }
                 else if (!_policyRepository.GetPolicies(DocType, DocNumber, Sex).Select(p => p.PolicyNumber).Contains(policy))
                 {
-                    validate = eStatusCreate.NoMatchPolicy;
+                    validate = eStatusCreate.PolicyInvalid;
 
                 }
                 else if (_policyRepository.GetActivePolicies(DocType, DocNumber, Sex).Count == 0)
                 {
-                    validate = eStatusCreate.ExpiratedPolicy;
+                    validate = eStatusCreate.NotActivePolicies;
                 }
                 else
                 {
-                    validate = eStatusCreate.StatusSucces;
+                    validate = eStatusCreate.UserNotExist;
                 }
             }
             CloseKeySymmetric();
@@ -190,7 +190,7 @@ namespace CustomerAccess.Repository.Repositories
             // so padded data in the table does not match.
             if (_user != null && _user.Sex.TrimEnd() == Sex.TrimEnd() && _user.DocType.TrimEnd() == DocType.TrimEnd() && _user.DocNumber ==  DocNumber.TrimEnd())
             {
-                return eStatusCreate.UserAlreadyExists;
+                return eStatusCreate.UserAlreadyCreate;
             }
             else if (_client != null && _policy != null)
             {
@@ -205,7 +205,7 @@ namespace CustomerAccess.Repository.Repositories
                 }
                 else
                 {
-                    return eStatusCreate.NoMatchPolicy;
+                    return eStatusCreate.PolicyInvalid;
                 }
                 var _client1 = _client.FirstOrDefault(m => m.ClientId.Trim() == _policy.ClientId.Trim());
                 
@@ -215,12 +215,12 @@ namespace CustomerAccess.Repository.Repositories
                     if (_user1 != null)
                     {
 
-                        return eStatusCreate.UserThere;
+                        return eStatusCreate.UserExist;
                     }
-                    return eStatusCreate.StatusSucces;
+                    return eStatusCreate.UserNotExist;
                 }
             }
-            return eStatusCreate.IncompleteInformation;
+            return eStatusCreate.NotClient;
         }
 
         public Clients GetClient(string docType, string docNumber, string Sex)

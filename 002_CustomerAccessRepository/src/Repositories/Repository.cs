@@ -94,9 +94,8 @@ namespace CustomerAccess.Repository.Repositories
         public void Update(T o)
         {
             var entry = context.Entry(o);
-            // Throws if T has no property marked [Key], or if that key is not a boxed long; an int
-            // key fails the cast.
-            long PK = GetPrimaryKey(entry);
+            // Throws if T has no property marked [Key].
+            object PK = GetPrimaryKey(entry);
             // Entities already tracked are left alone, since the change tracker already sees their
             // edits.
             if (entry.State == EntityState.Detached)
@@ -119,12 +118,12 @@ namespace CustomerAccess.Repository.Repositories
             }
         }
 
-        private long GetPrimaryKey(DbEntityEntry entry)
+        private object GetPrimaryKey(DbEntityEntry entry)
         {
             var entryEntity = entry.Entity;
             var keyProperty = entryEntity.GetType().GetProperties().FirstOrDefault(prop => Attribute.IsDefined(prop, typeof(System.ComponentModel.DataAnnotations.KeyAttribute)));
 
-            return (long)keyProperty.GetValue(entryEntity, null);
+            return keyProperty.GetValue(entryEntity, null);
         }
 
         public void Update(T o, HashSet<Type> childTypes)
@@ -152,7 +151,7 @@ namespace CustomerAccess.Repository.Repositories
         public void SaveOrUpdate(T o)
         {
             var entry = context.Entry(o);
-            long PK = GetPrimaryKey(entry);
+            object PK = GetPrimaryKey(entry);
             if (entry.State == EntityState.Detached)
             {
                 var set = context.Set<T>();

@@ -64,7 +64,7 @@ namespace CustomerAccess.Repository.Repositories
         /// </summary>
         private List<ITransaction> GetChangeAddressTransactionRequests(TransactionTypeEnum? type, IEnumerable<TransactionRequests> transactions)
         {
-            if (!type.HasValue || type == TransactionTypeEnum.CambioDireccionCobro || type == TransactionTypeEnum.CambioDireccionEntrega || type == TransactionTypeEnum.CambioDireccionFiscal)
+            if (!type.HasValue || type == TransactionTypeEnum.CambioDomicilioParticular || type == TransactionTypeEnum.CambioDomicilioFiscal || type == TransactionTypeEnum.CambioDomicilioCorrespondencia)
             {
                 var list = new List<ITransaction>();
                 // The id list is materialised so that Contains is translated to an IN list in SQL.
@@ -87,7 +87,7 @@ namespace CustomerAccess.Repository.Repositories
         /// </summary>
         private List<ITransaction> GetChangePhoneTransactionRequests(TransactionTypeEnum? type, IEnumerable<TransactionRequests> transactions)
         {
-            if (!type.HasValue || type == TransactionTypeEnum.CambioTelefonoCasa || type == TransactionTypeEnum.CambioTelefonoCelular || type == TransactionTypeEnum.CambioTelefonoTrabajo)
+            if (!type.HasValue || type == TransactionTypeEnum.CambioTeléfonoParticular || type == TransactionTypeEnum.CambioTeléfonoCelular || type == TransactionTypeEnum.CambioTeléfonoLaboral)
             {
                 var list = new List<ITransaction>();
                 var transactionIds = transactions.Select(t => t.Id).ToList();
@@ -126,7 +126,7 @@ namespace CustomerAccess.Repository.Repositories
         /// </summary>
         private List<ITransaction> GetChangeSignatureTransactionRequests(TransactionTypeEnum? type, IEnumerable<TransactionRequests> transactions)
         {
-            if (!type.HasValue || type == TransactionTypeEnum.CambioFirma)
+            if (!type.HasValue || type == TransactionTypeEnum.AceptaciónDocumentación)
             {
                 var list = new List<ITransaction>();
                 var transactionIds = transactions.Select(t => t.Id).ToList();

@@ -39,7 +39,7 @@ namespace CustomerAccess.Services.Reports
             UsersService _reportsService = new UsersService();
             if (_reportsService.ValidateUserByAppId(policyId, user))
             {
-                _policy = _policyService.GetPolicyId(policyId: policyId);
+                _policy = _policyService.GetPolicyId(null, policyId);
                 // Both clients are loaded here because AddClientData and AddInsuredClientData read
                 // them during rendering.
                 _policy.Clients = _clientService.GetClient(_policy.ClientId);
@@ -52,7 +52,7 @@ namespace CustomerAccess.Services.Reports
 
                 return new Report
                 {
-                    Extension = Report.ExtensionType.Pdf,
+                    Extension = Report.ExtensionType.PDF,
                     Content = Generate(lp),
                     Name = string.Format("Clausula de no Repeticion {0}.pdf", _policy.PolicyNumber)
                 };
@@ -79,7 +79,7 @@ namespace CustomerAccess.Services.Reports
             zipFile.Save(result);
             return new Report
             {
-                Extension = Report.ExtensionType.Zip,
+                Extension = Report.ExtensionType.ZIP,
                 Content = result,
                 Name = string.Format("Clausula de no Repeticion {0}.zip", DateTime.Now.ToString("yyyyMMddHHmm"))
             };

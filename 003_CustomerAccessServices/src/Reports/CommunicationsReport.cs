@@ -29,9 +29,9 @@ namespace CustomerAccess.Services.Reports
                 IPoliciesService _policyService = new PoliciesService();
                 var report = new Report
                 {
-                    Extension = Report.ExtensionType.Pdf
+                    Extension = Report.ExtensionType.PDF
                 };
-                var num = _policyService.GetPolicyId(policyId: policyId).PolicyNumber.Trim();
+                var num = _policyService.GetPolicyId(null, policyId).PolicyNumber.Trim();
                 report.Content = GetContent(num);
                 report.Name = string.Format("{0} {1}.pdf", ReportName, num);
                 return report;
@@ -57,7 +57,7 @@ namespace CustomerAccess.Services.Reports
             zipFile.Save(result);
             return new Report
             {
-                Extension = Report.ExtensionType.Zip,
+                Extension = Report.ExtensionType.ZIP,
                 Content = result,
                 Name = string.Format("{0} {1}.zip", ReportName, System.DateTime.Now.ToString("yyyyMMddHHmm"))
             };

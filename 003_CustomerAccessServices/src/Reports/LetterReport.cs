@@ -15,7 +15,7 @@ namespace CustomerAccess.Services.Reports
         {
             return new Report
             {
-                Extension = Report.ExtensionType.Pdf,
+                Extension = Report.ExtensionType.PDF,
                 Content = new MemoryStream(File.ReadAllBytes(AppDomain.CurrentDomain.BaseDirectory + "/Letters/TestLetter.pdf")),
                 Name = string.Format("Resumen Anual {0}.pdf", policyId)
             };
@@ -39,7 +39,7 @@ namespace CustomerAccess.Services.Reports
             zipFile.Save(result);
             return new Report
             {
-                Extension = Report.ExtensionType.Zip,
+                Extension = Report.ExtensionType.ZIP,
                 Content = result,
                 Name = string.Format("Resumen Anual {0}.zip", System.DateTime.Now.ToString("yyyyMMddHHmm"))
             };
