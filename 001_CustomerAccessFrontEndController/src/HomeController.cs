@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using CustomerAccess.FrontEnd.Model;
 using CustomerAccess.Model.Clients;
-using Elmah.ContentSyndication;
 using System.Web.Mvc;
 
 namespace CustomerAccess.FrontEnd.Controllers

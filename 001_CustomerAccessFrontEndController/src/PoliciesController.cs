@@ -7,17 +7,14 @@ namespace CustomerAccess.FrontEnd.Controllers
 	using System.Configuration;
 	using System.Linq;
 	using System.Web.Mvc;
-	using CustomerAccess.FrontEnd.Helpers;
-	using CustomerAccess.Model.DefinitionTables;
 	using System.IO;
 	using Newtonsoft.Json;
 	using CustomerAccess.Model;
+	using Model = CustomerAccess.Model;
 	using CustomerAccess.Model.Reports;
-	using CustomerAccess.Model.Claims;
 	using CustomerAccess.Model.Clients;
 	using CustomerAccess.Model.Account;
 	using CustomerAccess.Model.Policies;
-	using CustomerAccess.FrontEnd.Models.Payment;
 	using System.Net.Http;
 	using System.Web;
 
@@ -232,13 +229,13 @@ namespace CustomerAccess.FrontEnd.Controllers
 		public ActionResult GetPolicyReport(string jsonPolicyIds)
 		{
 			string query = "?"
-					+ string.Format("jsonPolicyIds={0}", jsonPolicyIds);
+					+ string.Format("jsonPolicyIds={0}&user={1}", jsonPolicyIds, GetUser());
 			using (var restClient = new GenericHttpClient<Model.Reports.Report, string>("PoliciesService/PolicyReport" + query))
 			{
 				Model.Reports.Report report = restClient.GetObjectAsync("");
 
 				report.Content.Position = 0;
-				if (report.Extension == Model.Reports.Report.ExtensionType.pdf)
+				if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 				{
 					return File(report.Content, "application /octet-stream", report.Name);
 				}
@@ -256,7 +253,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		public ActionResult GetAnnualSummaryReport(string jsonPolicyIds)
 		{
 			string query = "?"
-					+ string.Format("jsonPolicyIds={0}", jsonPolicyIds);
+					+ string.Format("jsonPolicyIds={0}&user={1}", jsonPolicyIds, GetUser());
 			using (var restClient = new GenericHttpClient<Model.Reports.Report, string>("PoliciesService/AnnualSummaryReport" + query))
 			{
 				Model.Reports.Report report = restClient.GetObjectAsync("");
@@ -264,7 +261,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 				if (report != null && report.Content != null)
 				{
 					report.Content.Position = 0;
-					if (report.Extension == Model.Reports.Report.ExtensionType.pdf)
+					if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 					{
 						return File(report.Content, "application /octet-stream", report.Name);
 					}
@@ -293,7 +290,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 				Model.Reports.Report report = restClient.GetObjectAsync("");
 
 				report.Content.Position = 0;
-				if (report.Extension == Model.Reports.Report.ExtensionType.pdf)
+				if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 				{
 					return File(report.Content, "application /octet-stream", report.Name);
 				}
@@ -318,7 +315,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 				Model.Reports.Report report = restClient.GetObjectAsync("");
 
 				report.Content.Position = 0;
-				if (report.Extension == Model.Reports.Report.ExtensionType.pdf)
+				if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 				{
 					return File(report.Content, "application /octet-stream", report.Name);
 				}
@@ -344,7 +341,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 				Model.Reports.Report report = restClient.GetObjectAsync("");
 
 				report.Content.Position = 0;
-				if (report.Extension == Model.Reports.Report.ExtensionType.pdf)
+				if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 				{
 					return File(report.Content, "application /octet-stream", report.Name);
 				}

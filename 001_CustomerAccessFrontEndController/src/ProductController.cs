@@ -5,9 +5,9 @@ namespace CustomerAccess.FrontEnd.Controllers
 	using System.Web.Mvc;
 	using System.Web;
 	using System.Linq.Expressions;
-	using CustomerAccess.FrontEnd.Helpers;
 	using CustomerAccess.FrontEnd.Models;
 	using CustomerAccess.Model.Products;
+	using Model = CustomerAccess.Model;
 
 	[HandleError(View = "Error")]
 	public class ProductController : Controller

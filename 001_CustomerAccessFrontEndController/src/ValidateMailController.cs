@@ -18,7 +18,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		public ActionResult Confirm(string token)
 		{
 			
-			using (var http = new GenericHttpClient<ResultModel<object>, string>("PoliciesService/ValidateMail?token="+ token))
+			using (var http = new GenericHttpClient<ResultModel<object>, string>("PoliciesService/ValidateMail?token="+ Uri.EscapeDataString(token)))
 			{
 				var responseServices = http.GetObjectAsync("");
 				if (responseServices.Success)

@@ -1,0 +1,1 @@
+<%@ Application Inherits="CustomerAccess.FrontEnd.MvcApplication" Language="C#" %>
