@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="CustomerAccess.WebApi.WebApiApplication" Language="C#" %>
