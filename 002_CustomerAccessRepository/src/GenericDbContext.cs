@@ -18,6 +18,7 @@ namespace CustomerAccess.Repository
         public DbSet<Policies> Policies { get; set; }
         public DbSet<Payments> Payments { get; set; }
         public DbSet<StatusPols> StatusPols { get; set; }
+        public DbSet<RentaDiaria> RentaDiaria { get; set; }
         public DbSet<Addresses> Addresses { get; set; }
         public DbSet<Beneficiaries> Beneficiaries { get; set; }
         public DbSet<Clients> Clients { get; set; }
