@@ -5,10 +5,13 @@ namespace CustomerAccess.Tests
     /// <summary>
     /// One customer (user "jperez", client J100) holding an active policy A1 (number 1001, insured J200, life planner
     /// N300) and a lapsed policy A2 (number 1002, no life planner), with their contact data, products, payments and
-    /// beneficiaries; and a second user "mgomez" (client J400) with an active policy A3 (number 1003).
+    /// beneficiaries; and a second user "mgomez" (client J400) with an active policy A3 (number 1003). Letter 1 (policy
+    /// 1001, processed today, in two file pieces) is new, letter 2 (1001) was downloaded, letter 3 is of policy 1003.
     /// </summary>
     public static class CustomerData
     {
+        public static readonly Guid LetterGuid = Guid.NewGuid();
+
         public static void Insert()
         {
             TestDatabase.Execute(@"
@@ -33,8 +36,15 @@ INSERT INTO RentaDiaria (PolicyNumber, EmisionDate, HiredDays, RemainingDays) VA
 INSERT INTO Payments (ApplicationId, SeqNo, PolicyNumber, RDate, ADate, RAmount, PaymtMethod) VALUES
  ('A1', 1, '1001', @p1, @p1, 120.5, 'Tarjeta'), ('A1', 2, '1001', @p2, @p2, 120.5, 'Tarjeta');
 INSERT INTO Beneficiaries (ApplicationId, SeqNum, FirstName, LastName, Relation, Pct, Designation, DocType, DocNum) VALUES
- ('A1', 1, 'Ana', 'Perez', 'Esposa', 100, 'Primary', 'DNI', '22333444');",
-                new DateTime(2015, 3, 1), new DateTime(2020, 1, 10), new DateTime(2020, 2, 10));
+ ('A1', 1, 'Ana', 'Perez', 'Esposa', 100, 'Primary', 'DNI', '22333444');
+INSERT INTO GroupsDocs (Id, Title, IsDeleted) VALUES (1, 'Cartas', 0);
+INSERT INTO TypeDocs (Id, GroupId, Title, Download, LetterCode) VALUES (1, 1, 'Aviso de cobro', 10, 'AVC');
+INSERT INTO DocumentLetters (Id, LetterCode, PolicyNumber, ProccessDate, Guid, FileName, FirstDownload, LastDownload) VALUES
+ (1, 'AVC', '1001', @p3, @p4, 'aviso.pdf', NULL, NULL), (2, 'AVC', '1001', @p3, @p5, 'aviso2.pdf', @p3, @p3),
+ (3, 'AVC', '1003', @p3, @p5, 'aviso3.pdf', NULL, NULL);
+INSERT INTO EncryptedFileStore (FileGuid, PieceNo, Data) VALUES (@p4, 2, @p7), (@p4, 1, @p6), (@p5, 1, @p7);",
+                new DateTime(2015, 3, 1), new DateTime(2020, 1, 10), new DateTime(2020, 2, 10), DateTime.Today,
+                LetterGuid, Guid.NewGuid(), new byte[] { 1, 2, 3 }, new byte[] { 4, 5 });
         }
     }
 }
