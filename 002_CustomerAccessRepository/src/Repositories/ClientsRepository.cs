@@ -126,7 +126,7 @@ namespace CustomerAccess.Repository.Repositories
         /// <summary>
         /// The birth date text is tried in both day-first and month-first form, so "03/04/1990"
         /// matches either 3 April or 4 March. A client with no stored birth date passes this check.
-        /// The result stays IncompleteInformation when no client is found.
+        /// The result stays NotClient when no client is found.
         /// </summary>
         public eStatusCreate ValidateClientInfo(string DocType, string DocNumber, string Sex, string policy, string user, string dateBirth)
         {
