@@ -94,7 +94,9 @@ namespace SqlServerStandIn
             {
                 throw new InvalidOperationException("Cannot open database \"" + FilePath + "\": the file does not exist.");
             }
-            var inner = new SqliteConnection("Data Source=" + FilePath);
+            // In write-ahead logging, readers do not block writers, as SQL Server's readers do not block them for longer
+            // than a read: the repositories keep a transaction open while they read with the symmetric key open.
+            var inner = new SqliteConnection("Data Source=" + FilePath + ";Journal Mode=WAL");
             inner.Open();
             using (var command = inner.CreateCommand())
             {
@@ -135,7 +137,9 @@ namespace SqlServerStandIn
             {
                 throw new InvalidOperationException("The connection already has a transaction.");
             }
-            CurrentTransaction = new SqlServerStandInTransaction(this, Inner.BeginTransaction(), isolationLevel);
+            // As with SQL Server's default read committed level, beginning a transaction takes no lock yet (BEGIN, not
+            // BEGIN IMMEDIATE).
+            CurrentTransaction = new SqlServerStandInTransaction(this, Inner.BeginTransaction(IsolationLevel.ReadCommitted), isolationLevel);
             return CurrentTransaction;
         }
 
