@@ -91,14 +91,14 @@ namespace SqlServerStandIn
         {
             var text = CommandText;
             var exec = Exec.Match(text);
-            if (exec.Success || CommandType == CommandType.StoredProcedure)
+            if (exec.Success)
             {
-                return ExecuteProcedure(exec.Success ? exec.Groups[1].Value : text, exec.Success ? exec.Groups[2].Value : null).ExecuteReader(behavior & ~CommandBehavior.CloseConnection);
+                return ExecuteProcedure(exec.Groups[1].Value, exec.Groups[2].Value).ExecuteReader(behavior & ~CommandBehavior.CloseConnection);
             }
             if (OpenKey.IsMatch(text) || CloseKey.IsMatch(text) || If.IsMatch(text))
             {
                 ExecuteStatement(text);
-                return SqliteCommandFor("SELECT 1 WHERE 0", parameters.Items).ExecuteReader();
+                return SqliteCommandFor("SELECT 1 WHERE 0", new DbParameter[0]).ExecuteReader();
             }
             return SqliteCommandFor(text, parameters.Items).ExecuteReader(behavior & ~CommandBehavior.CloseConnection);
         }
@@ -130,17 +130,16 @@ namespace SqlServerStandIn
                 return -1;
             }
             var exec = Exec.Match(text);
-            if (exec.Success || CommandType == CommandType.StoredProcedure)
+            if (exec.Success)
             {
-                return ExecuteProcedure(exec.Success ? exec.Groups[1].Value : text, exec.Success ? exec.Groups[2].Value : null).ExecuteNonQuery();
+                return ExecuteProcedure(exec.Groups[1].Value, exec.Groups[2].Value).ExecuteNonQuery();
             }
             return SqliteCommandFor(text, parameters.Items).ExecuteNonQuery();
         }
 
         /// <summary>
-        /// The command that runs a stored procedure's body with the exec statement's arguments (parameter references,
-        /// in the procedure's order or as @parameter = @value) or, for CommandType.StoredProcedure, the command's
-        /// parameters by name.
+        /// The command that runs a stored procedure's body with the exec statement's arguments: parameter references,
+        /// in the procedure's order or as @parameter = @value.
         /// </summary>
         private SqliteCommand ExecuteProcedure(string name, string arguments)
         {
@@ -157,28 +156,21 @@ namespace SqlServerStandIn
             }
             var names = procedureParameters.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(p => SqlServerStandInParameterCollection.Name(p.Trim())).ToList();
             var values = new List<DbParameter>();
-            if (arguments == null)
+            var position = 0;
+            foreach (var argument in arguments.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(a => a.Trim()))
             {
-                values.AddRange(parameters.Items.Where(p => names.Contains(SqlServerStandInParameterCollection.Name(p.ParameterName))));
-            }
-            else
-            {
-                var position = 0;
-                foreach (var argument in arguments.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(a => a.Trim()))
+                var match = Argument.Match(argument);
+                if (!match.Success)
                 {
-                    var match = Argument.Match(argument);
-                    if (!match.Success)
-                    {
-                        throw new NotSupportedException("Argument '" + argument + "' of stored procedure '" + name + "' is not a parameter.");
-                    }
-                    var target = match.Groups[1].Success ? match.Groups[1].Value : names[position++];
-                    var index = parameters.IndexOf(match.Groups[2].Value);
-                    if (index < 0)
-                    {
-                        throw new InvalidOperationException("Must declare the scalar variable \"@" + match.Groups[2].Value + "\".");
-                    }
-                    values.Add(Parameter(target, parameters[index].Value, parameters[index].DbType));
+                    throw new NotSupportedException("Argument '" + argument + "' of stored procedure '" + name + "' is not a parameter.");
                 }
+                var target = match.Groups[1].Success ? match.Groups[1].Value : names[position++];
+                var index = parameters.IndexOf(match.Groups[2].Value);
+                if (index < 0)
+                {
+                    throw new InvalidOperationException("Must declare the scalar variable \"@" + match.Groups[2].Value + "\".");
+                }
+                values.Add(Parameter(target, parameters[index].Value, parameters[index].DbType));
             }
             return SqliteCommandFor(body, values);
         }
