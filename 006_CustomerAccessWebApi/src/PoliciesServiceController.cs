@@ -220,7 +220,7 @@ namespace CustomerAccess.WebApi.Controllers
         }
 
         /// <summary>
-        /// jsonBussiness is a JSON object of business name to CUIT.
+        /// jsonBussiness is a JSON object of CUIT to business name.
         /// </summary>
         [HttpGet]
         public Report NonRepetitionClauseReport(string jsonPolicyIds, string jsonBussiness, string user)

@@ -129,11 +129,6 @@ namespace SqlServerStandIn
                 }
                 return -1;
             }
-            var exec = Exec.Match(text);
-            if (exec.Success)
-            {
-                return ExecuteProcedure(exec.Groups[1].Value, exec.Groups[2].Value).ExecuteNonQuery();
-            }
             return SqliteCommandFor(text, parameters.Items).ExecuteNonQuery();
         }
 
