@@ -8,7 +8,9 @@ using CustomerAccess.Tests;
 using Ionic.Zip;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Configuration;
+using System.Configuration.Internal;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -28,12 +30,12 @@ namespace CustomerAccess.FrontEnd.Tests
     public class FrontEndTests
     {
         private static readonly byte[] Letter = { 37, 80, 68, 70, 45, 49, 46, 52, 10, 1, 2, 3 };
+        private static readonly FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
 
         static FrontEndTests()
         {
             // Mono's System.Web, once started, reads the configuration as a hosted web application's, which this
             // test is not, and finds none of App.config: give the configuration back to the application's own.
-            var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
             var applicationConfig = configSystem.GetValue(null);
             new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
             configSystem.SetValue(null, applicationConfig);
@@ -91,6 +93,28 @@ INSERT INTO TypeDocs VALUES (1, 1, 'Póliza', 30, 'FPG'), (2, 1, 'Resumen anual'
             var controller = new T();
             controller.ControllerContext = new ControllerContext(new HttpContextWrapper(HttpContext.Current), new RouteData(), controller);
             return controller;
+        }
+
+        private static void SetHeader(string name, string value)
+        {
+            var headers = HttpContext.Current.Request.Headers;
+            var readOnly = typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.Instance | BindingFlags.NonPublic);
+            readOnly.SetValue(headers, false);
+            headers[name] = value;
+            readOnly.SetValue(headers, true);
+        }
+
+        /// <summary>
+        /// The test's configuration with other appSettings.
+        /// </summary>
+        private class AppSettingsConfig : IInternalConfigSystem
+        {
+            public IInternalConfigSystem Config;
+            public NameValueCollection AppSettings;
+
+            public object GetSection(string name) => name == "appSettings" ? AppSettings : Config.GetSection(name);
+            public void RefreshConfig(string name) => Config.RefreshConfig(name);
+            public bool SupportsUserConfig => Config.SupportsUserConfig;
         }
 
         private static byte[] Bytes(ActionResult result)
@@ -262,6 +286,35 @@ INSERT INTO TypeDocs VALUES (1, 1, 'Póliza', 30, 'FPG'), (2, 1, 'Resumen anual'
             Assert.Equal("{\"status\" : \"OK\" }", Data<string>(policies.ValidateImpersonateUser("999", "1", "30999888", "1")));
             Assert.Equal("beto", SessionManager.ImpersonateUser.User);
             Assert.Equal("beto", policies.GetUser());
+        }
+
+        [Fact]
+        public void SiteMinderUserComesFromItsHeaderAndCustomerServiceChoosesTheCustomer()
+        {
+            var config = (IInternalConfigSystem)configSystem.GetValue(null);
+            var appSettings = new NameValueCollection(ConfigurationManager.AppSettings) { ["inDevMode"] = "false" };
+            configSystem.SetValue(null, new AppSettingsConfig { Config = config, AppSettings = appSettings });
+            try
+            {
+                SessionManager.LogonUser = null;
+                SetHeader("SM_USER", "ana");
+                var own = (PartialViewResult)Controller<PoliciesController>().StatusPolicies("Activa");
+                Assert.Equal(new[] { "123" }, ((IEnumerable<Policies>)own.Model).Select(p => p.PolicyNumber));
+
+                SetHeader("SM_USER", "agente");
+                SetHeader("CustomerAccess_MemberOf", "CN=AtencionClientes,OU=Grupos");
+                var toLoginCustomer = (RedirectToRouteResult)Controller<PoliciesController>().Policies();
+                Assert.Equal(new object[] { "LoginCustomer", "Account" }, new[] { toLoginCustomer.RouteValues["action"], toLoginCustomer.RouteValues["controller"] });
+
+                Assert.Equal("{\"status\" : \"OK\" }", Data<string>(Controller<PoliciesController>().ValidateImpersonateUser("999", "1", "30999888", "1")));
+                Assert.IsType<ViewResult>(Controller<PoliciesController>().Policies());
+                var customers = (PartialViewResult)Controller<PoliciesController>().StatusPolicies("Activa");
+                Assert.Equal(new[] { "999" }, ((IEnumerable<Policies>)customers.Model).Select(p => p.PolicyNumber));
+            }
+            finally
+            {
+                configSystem.SetValue(null, config);
+            }
         }
     }
 }
