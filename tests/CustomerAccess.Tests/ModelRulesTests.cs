@@ -47,10 +47,14 @@ namespace CustomerAccess.Tests
             Assert.Equal("02-01234567-8", new Clients { DocType = "CUIL", DocNumber = "2012345678" }.DocNumberMask);
             Assert.Equal("12.345.678", new Clients { DocType = "DNI", DocNumber = "12345678" }.DocNumberMask.Replace(",", "."));
             Assert.Null(new Clients { DocType = "DNI" }.DocNumberMask);
+            Assert.Equal("12.345.678", new Clients { DocNumber = "12345678" }.DocNumberMask.Replace(",", "."));
+            Assert.Equal("AAB", new Clients { DocType = "Pasaporte", DocNumber = "AAB" }.DocNumberMask);
+            Assert.Equal("AAB", new Beneficiaries { DocNum = "AAB" }.DocNumberMask);
 
             Assert.Equal("4777-1234", new Clients { Phone = "47771234" }.PhoneMask);
             Assert.Equal("11-4777-1234", new Clients { Phone = "1147771234" }.PhoneMask);
             Assert.Null(new Clients { Phone = "" }.PhoneMask);
+            Assert.Equal("sin teléfono", new Clients { Phone = "sin teléfono" }.PhoneMask);
         }
 
         [Fact]

@@ -66,7 +66,7 @@ namespace CustomerAccess.Model.Clients
 
         /// <summary>
         /// Keeps only digits and groups thousands, so "12.345.678" shows as "12,345,678" under an
-        /// invariant culture; a value with no digits throws on Int64.Parse.
+        /// invariant culture; a value with no digits, such as a passport code, is shown as stored.
         /// </summary>
         [NotMapped]
         public string DocNumberMask { get
@@ -74,6 +74,10 @@ namespace CustomerAccess.Model.Clients
                 if(DocNum!=null && DocNum!="")
                 {
                     var Num = string.Join("", DocNum.Where(Char.IsDigit));
+                    if (Num == "")
+                    {
+                        return DocNum;
+                    }
 
                     // The separator comes from the current culture, so the same number may show
                     // with dots or commas.

@@ -55,9 +55,9 @@ namespace CustomerAccess.Model.Clients
                     // parsing.
                     var doc = DocNumber.Replace(".", "").Replace(",", "").Replace("-", "").Replace(" ", "");
 
-                    // DocType must be non-null here, or Trim throws; CUIT and CUIL get the 2-8-1
-                    // digit layout, e.g. 20123456789 shows as "20-12345678-9".
-                    if (DocType.Trim() == "CUIT" || DocType.Trim() == "CUIL")
+                    // CUIT and CUIL get the 2-8-1 digit layout, e.g. 20123456789 shows as
+                    // "20-12345678-9"; a missing DocType takes the other layout.
+                    if (DocType != null && (DocType.Trim() == "CUIT" || DocType.Trim() == "CUIL"))
                     {
 
                         // Convert.ToInt64 throws if letters remain after stripping, and leading
@@ -68,6 +68,11 @@ namespace CustomerAccess.Model.Clients
                     {
                         var Num = string.Join("", doc.Where(Char.IsDigit));
 
+                        // A number without digits, such as a passport code, is shown as stored.
+                        if (Num == "")
+                        {
+                            return DocNumber;
+                        }
                         return string.Format("{0:0,0}", Int64.Parse(Num));
                     }
 
@@ -140,8 +145,8 @@ namespace CustomerAccess.Model.Clients
 
 
         /// <summary>
-        /// The length test uses the raw string, so separators count toward the 8-character limit
-        /// even though only digits are formatted.
+        /// The length test counts digits only, so separators do not count toward the 8-digit
+        /// limit; a value without digits is shown as stored.
         /// </summary>
         [NotMapped]
         public string PhoneMask
@@ -155,11 +160,14 @@ namespace CustomerAccess.Model.Clients
                     var Num = string.Join("", Phone.Where(Char.IsDigit));
 
 
-                    if (Phone.Length <= 8)
+                    if (Num == "")
+                    {
+                        return Phone;
+                    }
+                    else if (Num.Length <= 8)
                     {
 
-                        // Up to 8 digits show as "1234-5678"; a string with no digits throws on
-                        // Int64.Parse.
+                        // Up to 8 digits show as "1234-5678".
                         return string.Format("{0:####-####}", Int64.Parse(Num));
                     }
                     else
@@ -200,7 +208,11 @@ namespace CustomerAccess.Model.Clients
                     var Num = string.Join("", CelularPhone.Where(Char.IsDigit));
 
 
-                    if (CelularPhone.Length <= 8)
+                    if (Num == "")
+                    {
+                        return CelularPhone;
+                    }
+                    else if (Num.Length <= 8)
                     {
 
                         return string.Format("{0:####-####}", Int64.Parse(Num));
@@ -242,7 +254,11 @@ namespace CustomerAccess.Model.Clients
                     var Num = string.Join("", OfficePhone.Where(Char.IsDigit));
 
 
-                    if (OfficePhone.Length <= 8)
+                    if (Num == "")
+                    {
+                        return OfficePhone;
+                    }
+                    else if (Num.Length <= 8)
                     {
 
                         return string.Format("{0:####-####}", Int64.Parse(Num));
