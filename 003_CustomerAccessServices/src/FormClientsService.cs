@@ -191,9 +191,10 @@ namespace CustomerAccess.Services
                     }
                     catch (DbEntityValidationException ex)
                     {
-                        // A validation failure here is caught without rollback or rethrow, so the
-                        // transaction ends uncommitted when disposed and the caller sees no error.
-                        ex.ToString();
+                        // A validation failure rolls back the whole batch, as any other failure
+                        // does, and is rethrown wrapped.
+                        contextTransaction.Rollback();
+                        throw new Exception("Ha Ocurrido un error eliminando la entidad", ex);
                     }
                     catch (Exception e)
                     {

@@ -219,7 +219,7 @@ namespace CustomerAccess.Services
             rootCell.AddElement(_p4);
             Paragraph para3 = new Paragraph("- Superintendencia de Seguros de la Nación: 0800-666-8400 ", FooterFont); para3.Alignment = Element.ALIGN_CENTER;
             Anchor anchor2 = new Anchor("www.ssn.gob.ar", LinkFont);
-            anchor2.Reference = "www.ssn.gob.ar";
+            anchor2.Reference = "https://www.ssn.gob.ar";
             para3.Add(anchor2);
             rootCell.AddElement(para3);
 
@@ -330,9 +330,9 @@ namespace CustomerAccess.Services
                     return;
 
                 case Position.BOTTOM:
-                    // Starts a new page when the flowed content would collide with the footer
-                    // area.
-                    if ((Document.PageSize.Height - _y) < table.TotalHeight + Document.BottomMargin)
+                    // Starts a new page when the space left below the flowed content cannot hold
+                    // the footer area.
+                    if (_y < table.TotalHeight + Document.BottomMargin)
                     {
                         this.Document.NewPage();
                     }

@@ -1,7 +1,11 @@
 using CustomerAccess.Model.Clients;
 using CustomerAccess.Model.Policies;
 using CustomerAccess.Model.Transaction;
+using CustomerAccess.Repository;
+using CustomerAccess.Repository.Repositories;
 using CustomerAccess.Services;
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -69,6 +73,21 @@ namespace CustomerAccess.Tests
             Assert.Equal(1155556666, request.Number);
             Assert.Equal("1001", request.TransactionRequest.Policy.PolicyNumber);
             Assert.Empty(service.GetAllByPolicy("A1", 4));
+        }
+
+        [Fact]
+        public void UpdateWithChildTypesSavesTheListedChildren()
+        {
+            using (var context = new GenericDbContext())
+            {
+                var repository = new ProvinceRepository(context);
+                repository.Update(new Province { Id = 1, Name = "Buenos Aires", Country = new Country { Id = 1, Name = "República Argentina" } }, new HashSet<Type> { typeof(Country) });
+                repository.Save("test");
+            }
+            using (var context = new GenericDbContext())
+            {
+                Assert.Equal("República Argentina", context.Set<Country>().Find(1).Name);
+            }
         }
     }
 }

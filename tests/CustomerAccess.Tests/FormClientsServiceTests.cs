@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using CustomerAccess.Model.Documentations;
 using CustomerAccess.Repository;
+using CustomerAccess.Repository.Repositories;
 using CustomerAccess.Services;
 using Xunit;
 
@@ -38,6 +40,35 @@ namespace CustomerAccess.Tests
                 Assert.Equal("FormClients", audits[0].Table);
                 Assert.Equal("Name: Alta / Descript: Formulario de alta", audits[1].LastValue);
                 Assert.Equal("Name: Baja / Descript: Formulario de alta", audits[1].NewValue);
+            }
+        }
+
+        [Fact]
+        public void RemovingABatchWithAFormThatFailsValidationRemovesNoneAndFails()
+        {
+            TestDatabase.Execute("INSERT INTO FormClients (Id, Name, Descript, IsDeleted) VALUES (1, 'Alta', 'Formulario de alta', 0), (2, @p0, 'Formulario de baja', 0)", new string('B', 201));
+            var service = new FormClientsService();
+
+            Assert.Throws<Exception>(() => service.RemoveMultiple(new[] { new FormClients { Id = 1 }, new FormClients { Id = 2 } }));
+            Assert.False(service.GetFormCliente(1).IsDeleted);
+        }
+
+        [Fact]
+        public void RepositoryRollbackUndoesWorkAroundAReadWithTheKey()
+        {
+            using (var context = new GenericDbContext())
+            {
+                var repository = new FormClientsRepository(context);
+                repository.BeginTransaction();
+                var form = new FormClients { Name = "Alta", Descript = "Formulario de alta", IsDeleted = false };
+                repository.Insert(form);
+                repository.Save("test");
+                Assert.Equal("Alta", repository.GetForm(form.Id.ToString()).Name);
+                repository.Rollback();
+            }
+            using (var context = new GenericDbContext())
+            {
+                Assert.Empty(context.FormClients);
             }
         }
     }

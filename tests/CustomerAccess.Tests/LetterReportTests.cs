@@ -19,7 +19,6 @@ namespace CustomerAccess.Tests
 
             var zip = new LetterReport().GenerateMultiple(new[] { "123", "456" });
             Assert.Equal(Report.ExtensionType.ZIP, zip.Extension);
-            zip.Content.Position = 0;
             using (var entries = ZipFile.Read(zip.Content))
             {
                 Assert.Equal(new[] { "Resumen Anual 123.pdf", "Resumen Anual 456.pdf" }, entries.Select(e => e.FileName).OrderBy(n => n));

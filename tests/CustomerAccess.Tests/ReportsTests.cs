@@ -43,11 +43,11 @@ INSERT INTO EncryptedFileStore (FileGuid, PieceNo, Data) VALUES (@p4, 1, @p5), (
             var single = build(new List<string> { "A1" });
             Assert.Equal(Report.ExtensionType.PDF, single.Extension);
             Assert.Equal(name + " 1001.pdf", single.Name);
-            Assert.True(new PdfReader(single.Content.ToArray()).NumberOfPages >= 1);
+            Assert.Equal(1, new PdfReader(single.Content.ToArray()).NumberOfPages);
 
-            var several = build(new List<string> { "A1", "A2" });
+            // A3 is another customer's policy, left out of the archive.
+            var several = build(new List<string> { "A1", "A2", "A3" });
             Assert.Equal(Report.ExtensionType.ZIP, several.Extension);
-            several.Content.Position = 0;
             using (var zip = ZipFile.Read(several.Content))
             {
                 Assert.Equal(new[] { name + " 1001.pdf", name + " 1002.pdf" }, zip.Select(e => e.FileName).OrderBy(n => n));
@@ -55,7 +55,7 @@ INSERT INTO EncryptedFileStore (FileGuid, PieceNo, Data) VALUES (@p4, 1, @p5), (
                 {
                     var pdf = new MemoryStream();
                     entry.Extract(pdf);
-                    Assert.True(new PdfReader(pdf.ToArray()).NumberOfPages >= 1);
+                    Assert.Equal(1, new PdfReader(pdf.ToArray()).NumberOfPages);
                 }
             }
         }
@@ -91,6 +91,20 @@ INSERT INTO EncryptedFileStore (FileGuid, PieceNo, Data) VALUES (@p4, 1, @p5), (
         public void PaymentDetail_IsBuiltForEachPolicy()
         {
             AssertPdfAndZip(ids => new PaymentsService().GenerateReport(ids, new DateTime(2020, 1, 1), new DateTime(2020, 12, 31), "jperez"), "Detalle de Pagos");
+        }
+
+        [Fact]
+        public void PaymentDetail_FooterTakesANewPageOnlyWhenTheContentLeavesNoRoom()
+        {
+            // Twenty payments run onto a second page, with room left there for the footer.
+            for (var seq = 3; seq <= 20; seq++)
+            {
+                TestDatabase.Execute("INSERT INTO Payments (ApplicationId, SeqNo, PolicyNumber, RDate, ADate, RAmount, PaymtMethod) VALUES ('A1', @p0, '1001', @p1, @p1, 10, 'Tarjeta')", seq, new DateTime(2020, 3, 1));
+            }
+
+            var report = new PaymentsService().GenerateReport(new List<string> { "A1" }, new DateTime(2020, 1, 1), new DateTime(2020, 12, 31), "jperez");
+
+            Assert.Equal(2, new PdfReader(report.Content.ToArray()).NumberOfPages);
         }
     }
 }

@@ -77,22 +77,31 @@ namespace CustomerAccess.Repository.Repositories
         public ICollection<byte[]> GetDocumentLetterId(int id)
         {
             var doc = GetContext().Set<DocumentLetters>().Where(m => m.Id == id).FirstOrDefault();
+            // An unknown id has no file.
+            if (doc == null)
+                return null;
             // The file is kept as ordered pieces. decryptbykey needs the symmetric key to be open,
             // which is why the query runs between Open and Close. The pieces come back in PieceNo
             // order, so callers can join them to rebuild the file.
             string sql = "SELECT decryptbykey(Data) AS FileArray FROM[EncryptedFileStore] WHERE[FileGuid] = @Guid ORDER BY[PieceNo]";
             OpenKeySymmetric();
-            // An unknown id leaves doc null, and reading doc.Guid then throws.
-            var file = GetContext().Database.SqlQuery<byte[]>(sql, new SqlParameter("@Guid", doc.Guid)).ToList();
-            CloseKeySymmetric();
-            return file;
+            try
+            {
+                return GetContext().Database.SqlQuery<byte[]>(sql, new SqlParameter("@Guid", doc.Guid)).ToList();
+            }
+            finally
+            {
+                CloseKeySymmetric();
+            }
         }
 
         public DocumentLetters SetDocumentLetterDownloaded(int id)
         {
             var doc = GetContext().Set<DocumentLetters>().Where(m => m.Id == id).FirstOrDefault();
-            // FirstDownload is set only once, while LastDownload is updated on every call. The
-            // change is saved right away through the shared context.
+            // An unknown id gives null. FirstDownload is set only once, while LastDownload is
+            // updated on every call. The change is saved right away through the shared context.
+            if (doc == null)
+                return null;
             if(doc.FirstDownload==null)
                 doc.FirstDownload = DateTime.Now;
             doc.LastDownload = DateTime.Now;

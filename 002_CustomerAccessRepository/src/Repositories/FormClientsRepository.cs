@@ -26,12 +26,18 @@ namespace CustomerAccess.Repository.Repositories
 
         public FormClients GetForm(string id)
         {
-            // Throws on a non-numeric id, and First throws when no form has that id.
+            // Throws on a non-numeric id, and First throws when no form has that id; the key is
+            // closed either way.
             int varId = int.Parse(id);
             OpenKeySymmetric();
-            var form = GetContext().Set<FormClients>().First(m => m.Id == varId);
-            CloseKeySymmetric();
-            return form;
+            try
+            {
+                return GetContext().Set<FormClients>().First(m => m.Id == varId);
+            }
+            finally
+            {
+                CloseKeySymmetric();
+            }
         }
     }
 }

@@ -116,7 +116,7 @@ namespace CustomerAccess.Repository.Repositories
                 var statesPol = inRepositoryStatusPols.GetStatusPolAll();
 
                 // On the normal path the key is closed here; if an earlier step throws, the catch
-                // below returns without closing it.
+                // below closes it.
                 CloseKeySymmetric();
                 var isactive = (status == "Activa")?true:false;
                 // Iterates over a copy so policies can be removed from the list inside the loop.
@@ -139,6 +139,7 @@ namespace CustomerAccess.Repository.Repositories
                 return policies;
             }catch(Exception)
             {
+                CloseKeySymmetric();
                 return new List<Policies>();
             }
         }

@@ -17,6 +17,7 @@ namespace CustomerAccess.Repository.Repositories
     {
         protected readonly GenericDbContext context;
         protected DbContextTransaction contextTransaction;
+        private DbContextTransaction keyTransaction;
 
         public Repository()
         {
@@ -37,27 +38,32 @@ namespace CustomerAccess.Repository.Repositories
         
         /// <summary>
         /// Starts a transaction only when none is running, so the key stays open for the same
-        /// connection until CloseKeySymmetric commits.
+        /// connection until CloseKeySymmetric commits the transaction begun here.
         /// </summary>
         public void OpenKeySymmetric()
         {
             if (context.Database.CurrentTransaction == null)
             {
-                context.Database.BeginTransaction();
+                keyTransaction = context.Database.BeginTransaction();
             }
             context.Database.ExecuteSqlCommand("OPEN SYMMETRIC KEY CustomerAccessDataKey DECRYPTION BY CERTIFICATE SSISCertificate");
         }
 
         /// <summary>
         /// Does nothing without a current transaction; otherwise closes the key only if
-        /// sys.openkeys reports it open, then commits that transaction.
+        /// sys.openkeys reports it open, then commits the transaction that OpenKeySymmetric began,
+        /// leaving a caller's own transaction running.
         /// </summary>
         public void CloseKeySymmetric()
         {
             if (context.Database.CurrentTransaction != null)
             {
                 context.Database.ExecuteSqlCommand("IF((SELECT SUM(ISNULL(status,0)) FROM sys.openkeys) > 0) CLOSE SYMMETRIC KEY CustomerAccessDataKey");
-                context.Database.CurrentTransaction.Commit();
+                if (keyTransaction != null)
+                {
+                    keyTransaction.Commit();
+                    keyTransaction = null;
+                }
             }
         }
 
@@ -219,11 +225,11 @@ namespace CustomerAccess.Repository.Repositories
         {
             context.Set<T>().Attach(rootEntity);
             context.Entry(rootEntity).State = EntityState.Modified;
-            // Attaching the root also attaches its reachable graph as Added; the loop then sorts
-            // those children by type.
+            // Attaching the root also attaches its reachable graph as Unchanged; the loop then
+            // sorts those children by type.
             foreach (var entry in context.ChangeTracker.Entries())
             {
-                if (entry.State == EntityState.Added && entry.Entity != rootEntity)
+                if (entry.State == EntityState.Unchanged && entry.Entity != rootEntity)
                 {
                     // GetObjectType maps proxy types to the entity type so they match the entries
                     // in childTypes.

@@ -190,11 +190,11 @@ namespace CustomerAccess.Repository.Repositories
 
             if (filter.DateTo.HasValue)
             {
-                // DateTo is moved to midnight at the start of the next day. A DateTo at 15:30 on
-                // some day therefore includes every request of that day.
+                // DateTo is moved to midnight at the start of the next day, which is left out. A
+                // DateTo at 15:30 on some day therefore includes every request of that day.
                 var dateTo = filter.DateTo.Value.Date.AddDays(1);
                 query =
-                    query.Where(t => t.RequestDate <= dateTo);
+                    query.Where(t => t.RequestDate < dateTo);
             }
 
             if (filter.StateVt.HasValue)

@@ -72,10 +72,12 @@ namespace CustomerAccess.Services.Reports
             foreach (string policyId in policiesId)
             {
                 var report = Generate(lp, policyId, user);
-                file.AddEntry(report.Name, report.Content);
+                if (report != null)
+                    file.UpdateEntry(report.Name, report.Content);
             }
 
             file.Save(stream);
+            stream.Position = 0;
             return new Report
             {
                 Extension = Report.ExtensionType.ZIP,

@@ -73,10 +73,11 @@ namespace CustomerAccess.Services.Reports
             {
                 var report = Generate(lp, policyId, business, user);
                 if (report != null)
-                    zipFile.AddEntry(report.Name, report.Content);
+                    zipFile.UpdateEntry(report.Name, report.Content);
             }
 
             zipFile.Save(result);
+            result.Position = 0;
             return new Report
             {
                 Extension = Report.ExtensionType.ZIP,

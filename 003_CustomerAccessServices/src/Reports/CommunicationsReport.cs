@@ -51,10 +51,11 @@ namespace CustomerAccess.Services.Reports
             {
                 var report = Generate(policyId, user);
                 if (report != null && report.Content != null)
-                    zipFile.AddEntry(report.Name, report.Content);
+                    zipFile.UpdateEntry(report.Name, report.Content);
             }
 
             zipFile.Save(result);
+            result.Position = 0;
             return new Report
             {
                 Extension = Report.ExtensionType.ZIP,

@@ -22,8 +22,8 @@ namespace CustomerAccess.Services.Reports
         }
 
         /// <summary>
-        /// No access check or null filter: every id yields an entry, so duplicate ids give
-        /// duplicate entry names.
+        /// No access check or null filter: every id yields an entry, and a repeated id gives
+        /// its entry once.
         /// </summary>
         public Report GenerateMultiple(IList<string> policiesId)
         {
@@ -33,10 +33,11 @@ namespace CustomerAccess.Services.Reports
             foreach (string policyId in policiesId)
             {
                 var report = Generate(policyId);
-                zipFile.AddEntry(report.Name, report.Content);
+                zipFile.UpdateEntry(report.Name, report.Content);
             }
 
             zipFile.Save(result);
+            result.Position = 0;
             return new Report
             {
                 Extension = Report.ExtensionType.ZIP,
