@@ -2,6 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using CustomerAccess.FrontEnd.Model;
 using CustomerAccess.Model.Clients;
 using System.Web.Mvc;
+using System.Web;
 
 namespace CustomerAccess.FrontEnd.Controllers
 {
@@ -16,7 +17,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 
         public ActionResult Beneficiaries(string id)
         {
-            using (var clients = new GenericHttpClient<Beneficiaries, string>("ClientsService/Beneficiaries?appId="+id+"&user="+GetUser()))
+            using (var clients = new GenericHttpClient<Beneficiaries, string>("ClientsService/Beneficiaries?appId="+HttpUtility.UrlEncode(id)+"&user="+GetUser()))
             {
                 return PartialView("~/Views/Beneficiaries/_Beneficiaries.cshtml", clients.GestListAsync());
             }

@@ -1,5 +1,6 @@
 using CustomerAccess.FrontEnd.Model;
 using CustomerAccess.Model.Clients;
+using System.Web;
 using System.Diagnostics.CodeAnalysis;
 using System.Web.Mvc;
 
@@ -18,7 +19,7 @@ namespace CustomerAccess.FrontEnd.Controllers
         {
             using (var clients = new GenericHttpClient<Clients, string>("ClientsService/Client/"))
             {
-                return PartialView("~/Views/Policies/_AdditionalInformation.cshtml", clients.GetObjectAsync(id));
+                return PartialView("~/Views/Policies/_AdditionalInformation.cshtml", clients.GetObjectAsync(HttpUtility.UrlEncode(id) + "?user=" + GetUser()));
             }
         }
     }

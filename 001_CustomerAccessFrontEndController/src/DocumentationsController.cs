@@ -80,7 +80,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			try
 			{
-				using (var clients = new GenericHttpClient<FormClients, string>("DocumentService/Form?id=" + id))
+				using (var clients = new GenericHttpClient<FormClients, string>("DocumentService/Form?id=" + HttpUtility.UrlEncode(id)))
 				{
 					byte[] byteArray = clients.GetObjectAsync("").FormFile;
 
@@ -100,10 +100,10 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			try
 			{
-				using (var clients = new GenericHttpClient<byte[], string>("DocumentService/CommunicationsId?id=" + id+ "&user="+GetUser()))
+				using (var clients = new GenericHttpClient<byte[], string>("DocumentService/CommunicationsId?id=" + HttpUtility.UrlEncode(id)+ "&user="+GetUser()))
 				{
 					var byteArray = clients.GestListAsync();
-					var arraySize = byteArray.Sum(arr => arr.Length);
+					var arraySize = byteArray == null ? 0 : byteArray.Sum(arr => arr.Length);
 
 					var max = new byte[arraySize];
 
@@ -147,7 +147,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			try
 			{
-				using (var clients = new GenericHttpClient<DocumentLetters, string>("DocumentService/Downloaded?id="+ id))
+				using (var clients = new GenericHttpClient<DocumentLetters, string>("DocumentService/Downloaded?id="+ HttpUtility.UrlEncode(id)))
 				{
 					return clients.GetObjectAsync("");
 				}

@@ -2,6 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using CustomerAccess.FrontEnd.Model;
 using CustomerAccess.Model.Policies;
 using System.Web.Mvc;
+using System.Web;
 
 namespace CustomerAccess.FrontEnd.Controllers
 {
@@ -15,7 +16,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 
         public ActionResult PaymentsDetail(string id, string currency)
         {
-            using (var clients = new GenericHttpClient<Payments, string>("PoliciesService/Payments?id="+id+"&currency="+ currency + "&user="+GetUser()))
+            using (var clients = new GenericHttpClient<Payments, string>("PoliciesService/Payments?id="+HttpUtility.UrlEncode(id)+"&currency="+ HttpUtility.UrlEncode(currency) + "&user="+GetUser()))
             {
                 return PartialView("~/Views/PaymentsDetail/_PaymentsDetail.cshtml", clients.GestListAsync());
             }

@@ -48,7 +48,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		public ActionResult StatusPolicies(string status)
 		{
 			IEnumerable<Model.Policies.Policies> listEntities;
-			using (var restClient = new GenericHttpClient<Model.Policies.Policies, string>("PoliciesService/StatusPolicies?status=" + status + "&clientid=" + GetUser()))
+			using (var restClient = new GenericHttpClient<Model.Policies.Policies, string>("PoliciesService/StatusPolicies?status=" + HttpUtility.UrlEncode(status) + "&clientid=" + GetUser()))
 				listEntities = restClient.GestListAsync();
 
 			if (listEntities.Any())
@@ -79,7 +79,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 
 		public ActionResult PolicyDetail(bool? isActive, string idApp)
 		{
-			using (var restClient = new GenericHttpClient<Model.Policies.Policies, string>("PoliciesService/Policy?isActive=" + isActive + "&id=" + idApp + "&user=" + GetUser()))
+			using (var restClient = new GenericHttpClient<Model.Policies.Policies, string>("PoliciesService/Policy?isActive=" + isActive + "&id=" + HttpUtility.UrlEncode(idApp) + "&user=" + GetUser()))
 			{
 				ViewBag.Active = isActive.HasValue && isActive.Value ? "1" : "0";
 
@@ -99,7 +99,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		[HttpGet]
 		public ActionResult ChangeAddressRequest(string applicationId, int addressTypeId)
 		{
-			using (var restClient = new GenericHttpClient<ChangeAddressRequestModel, string>("PoliciesService/ChangeAddressRequest?applicationId=" + applicationId + "&addressTypeId=" + addressTypeId))
+			using (var restClient = new GenericHttpClient<ChangeAddressRequestModel, string>("PoliciesService/ChangeAddressRequest?applicationId=" + HttpUtility.UrlEncode(applicationId) + "&addressTypeId=" + addressTypeId + "&user=" + GetUser()))
 			{
 				ChangeAddressRequestModel newAddress = restClient.GetObjectAsync("");
 
@@ -117,7 +117,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			ResultModel<ChangeAddressRequestModel> resultModel = new ResultModel<ChangeAddressRequestModel>();
 
-			using (var restCLient = new GenericHttpClient<ResultModel<ChangeAddressRequestModel>, string>("PoliciesService/ChangeAddressRequest"))
+			using (var restCLient = new GenericHttpClient<ResultModel<ChangeAddressRequestModel>, string>("PoliciesService/ChangeAddressRequest?user=" + GetUser()))
 			{
 				resultModel = restCLient.PostAsync(model);
 			}
@@ -152,7 +152,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		[HttpGet]
 		public ActionResult ChangeMailRequest(string applicationId)
 		{
-			using (var restClient = new GenericHttpClient<ChangeMailRequestModel, string>("PoliciesService/ChangeMailRequest?applicationId=" + applicationId))
+			using (var restClient = new GenericHttpClient<ChangeMailRequestModel, string>("PoliciesService/ChangeMailRequest?applicationId=" + HttpUtility.UrlEncode(applicationId) + "&user=" + GetUser()))
 			{
 				ChangeMailRequestModel newMail = restClient.GetObjectAsync("");
 
@@ -170,7 +170,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			ResultModel<ChangeMailRequestModel> resultModel = new ResultModel<ChangeMailRequestModel>();
 
-			using (var restCLient = new GenericHttpClient<ResultModel<ChangeMailRequestModel>, string>("PoliciesService/ChangeMailRequest"))
+			using (var restCLient = new GenericHttpClient<ResultModel<ChangeMailRequestModel>, string>("PoliciesService/ChangeMailRequest?user=" + GetUser()))
 			{
 				resultModel = restCLient.PostAsync(model);
 			}
@@ -191,7 +191,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		[HttpGet]
 		public ActionResult ChangePhoneRequest(string applicationId, int phoneTypeId)
 		{
-			using (var restClient = new GenericHttpClient<ChangePhoneRequestModel, string>("PoliciesService/ChangePhoneRequest?applicationId=" + applicationId + "&phoneTypeId=" + phoneTypeId))
+			using (var restClient = new GenericHttpClient<ChangePhoneRequestModel, string>("PoliciesService/ChangePhoneRequest?applicationId=" + HttpUtility.UrlEncode(applicationId) + "&phoneTypeId=" + phoneTypeId + "&user=" + GetUser()))
 			{
 				ChangePhoneRequestModel newPhone = restClient.GetObjectAsync("");
 
@@ -209,7 +209,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			ResultModel<ChangePhoneRequestModel> resultModel = new ResultModel<ChangePhoneRequestModel>();
 
-			using (var restCLient = new GenericHttpClient<ResultModel<ChangePhoneRequestModel>, string>("PoliciesService/ChangePhoneRequest"))
+			using (var restCLient = new GenericHttpClient<ResultModel<ChangePhoneRequestModel>, string>("PoliciesService/ChangePhoneRequest?user=" + GetUser()))
 			{
 				resultModel = restCLient.PostAsync(model);
 			}
@@ -229,15 +229,17 @@ namespace CustomerAccess.FrontEnd.Controllers
 		public ActionResult GetPolicyReport(string jsonPolicyIds)
 		{
 			string query = "?"
-					+ string.Format("jsonPolicyIds={0}&user={1}", jsonPolicyIds, GetUser());
+					+ string.Format("jsonPolicyIds={0}&user={1}", HttpUtility.UrlEncode(jsonPolicyIds), GetUser());
 			using (var restClient = new GenericHttpClient<Model.Reports.Report, string>("PoliciesService/PolicyReport" + query))
 			{
 				Model.Reports.Report report = restClient.GetObjectAsync("");
 
+				if (report == null)
+					return Content("No se ha encontrado el documento");
 				report.Content.Position = 0;
 				if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 				{
-					return File(report.Content, "application /octet-stream", report.Name);
+					return File(report.Content, "application/pdf", report.Name);
 				}
 				else
 				{
@@ -253,7 +255,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		public ActionResult GetAnnualSummaryReport(string jsonPolicyIds)
 		{
 			string query = "?"
-					+ string.Format("jsonPolicyIds={0}&user={1}", jsonPolicyIds, GetUser());
+					+ string.Format("jsonPolicyIds={0}&user={1}", HttpUtility.UrlEncode(jsonPolicyIds), GetUser());
 			using (var restClient = new GenericHttpClient<Model.Reports.Report, string>("PoliciesService/AnnualSummaryReport" + query))
 			{
 				Model.Reports.Report report = restClient.GetObjectAsync("");
@@ -263,7 +265,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 					report.Content.Position = 0;
 					if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 					{
-						return File(report.Content, "application /octet-stream", report.Name);
+						return File(report.Content, "application/pdf", report.Name);
 					}
 					else
 					{
@@ -284,15 +286,17 @@ namespace CustomerAccess.FrontEnd.Controllers
 		public ActionResult GetPaymentsReport(string jsonPolicyIds, DateTime startDate, DateTime endDate)
 		{
 			string query = "?"
-					+ string.Format("jsonPolicyIds={0}&startDate={1}&endDate={2}&user={3}", jsonPolicyIds, JsonConvert.SerializeObject(startDate), JsonConvert.SerializeObject(endDate), GetUser());
+					+ string.Format("jsonPolicyIds={0}&startDate={1}&endDate={2}&user={3}", HttpUtility.UrlEncode(jsonPolicyIds), JsonConvert.SerializeObject(startDate), JsonConvert.SerializeObject(endDate), GetUser());
 			using (var restClient = new GenericHttpClient<Model.Reports.Report, string>("PoliciesService/PaymentsReport" + query))
 			{
 				Model.Reports.Report report = restClient.GetObjectAsync("");
 
+				if (report == null)
+					return Content("No se ha encontrado el documento");
 				report.Content.Position = 0;
 				if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 				{
-					return File(report.Content, "application /octet-stream", report.Name);
+					return File(report.Content, "application/pdf", report.Name);
 				}
 				else
 				{
@@ -309,15 +313,17 @@ namespace CustomerAccess.FrontEnd.Controllers
 		public ActionResult GetCoveragesCertificateReport(string jsonPolicyIds)
 		{
 			string query = "?"
-					+ string.Format("jsonPolicyIds={0}&user={1}", jsonPolicyIds, GetUser());
+					+ string.Format("jsonPolicyIds={0}&user={1}", HttpUtility.UrlEncode(jsonPolicyIds), GetUser());
 			using (var restClient = new GenericHttpClient<Model.Reports.Report, string>("PoliciesService/CoveragesCertificateReport" + query))
 			{
 				Model.Reports.Report report = restClient.GetObjectAsync("");
 
+				if (report == null)
+					return Content("No se ha encontrado el documento");
 				report.Content.Position = 0;
 				if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 				{
-					return File(report.Content, "application /octet-stream", report.Name);
+					return File(report.Content, "application/pdf", report.Name);
 				}
 				else
 				{
@@ -335,15 +341,17 @@ namespace CustomerAccess.FrontEnd.Controllers
 		public ActionResult GetNonRepetitionClauseReport(string jsonPolicyIds, string jsonBussiness)
 		{
 			string query = "?"
-					+ string.Format("jsonPolicyIds={0}&jsonBussiness={1}&user={2}", jsonPolicyIds, jsonBussiness, GetUser());
+					+ string.Format("jsonPolicyIds={0}&jsonBussiness={1}&user={2}", HttpUtility.UrlEncode(jsonPolicyIds), HttpUtility.UrlEncode(jsonBussiness), GetUser());
 			using (var restClient = new GenericHttpClient<Model.Reports.Report, string>("PoliciesService/NonRepetitionClauseReport" + query))
 			{
 				Model.Reports.Report report = restClient.GetObjectAsync("");
 
+				if (report == null)
+					return Content("No se ha encontrado el documento");
 				report.Content.Position = 0;
 				if (report.Extension == Model.Reports.Report.ExtensionType.PDF)
 				{
-					return File(report.Content, "application /octet-stream", report.Name);
+					return File(report.Content, "application/pdf", report.Name);
 				}
 				else
 				{
@@ -362,12 +370,16 @@ namespace CustomerAccess.FrontEnd.Controllers
 			bool hasImpersonateUser = false;
 			string resultJson;
 
+			//Only customer-service users impersonate customers
+			if (!IsCustomerServiceUser())
+				return Json("{\"status\" : \"Error\" }", JsonRequestBehavior.AllowGet);
+
 			//Get Client
 			using (var restClient = new GenericHttpClient<Model.Clients.Clients, string>("ClientsService/ClientFilter?"))
 			{
 				string TypeDocLiteral = GetTypeDocsList().First(m => m.Value.Equals(TypeDoc)).Text; //Get Literal instead Integer value
 				string TypeSexLiteral = GetSexTypeList().First(m => m.Value.Equals(TypeSex)).Text; //Get Literal instead Integer value
-				client = restClient.GetObjectAsync("PolicyNumber=" + PolicyNumber + "&TypDoc=" + TypeDocLiteral + "&NumDoc=" + DocNumber + "&Sex=" + TypeSexLiteral);
+				client = restClient.GetObjectAsync("PolicyNumber=" + HttpUtility.UrlEncode(PolicyNumber) + "&TypDoc=" + TypeDocLiteral + "&NumDoc=" + HttpUtility.UrlEncode(DocNumber) + "&Sex=" + TypeSexLiteral);
 			}
 			if (client != null)
 			{

@@ -25,7 +25,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 
 		public ActionResult Products(string id, string currency)
 		{
-			string query = "?id=" + id + "&currency=" + currency + "&user=" + GetUser();
+			string query = "?id=" + HttpUtility.UrlEncode(id) + "&currency=" + HttpUtility.UrlEncode(currency) + "&user=" + GetUser();
 			using (var restClient = new GenericHttpClient<Model.Products.Products, string>("ProductsService/Products" + query))
 			{
 				return PartialView("~/Views/Product/_Products.cshtml", restClient.GestListAsync());

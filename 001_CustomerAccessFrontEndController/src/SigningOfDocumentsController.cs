@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
+using System.Web;
 using CustomerAccess.FrontEnd.Model;
 using CustomerAccess.FrontEnd.Models;
 
@@ -15,7 +16,7 @@ namespace CustomerAccess.FrontEnd.Controllers
         {
             IList<DocumentPendingSignatureModel> documents = new List<DocumentPendingSignatureModel>();
 
-            using (var http = new GenericHttpClient<List<DocumentPendingSignatureModel>, string>("SigningOfDocumentsService/GetDocumentsPendingSignature?policyNumber="+ policyNumber))
+            using (var http = new GenericHttpClient<List<DocumentPendingSignatureModel>, string>("SigningOfDocumentsService/GetDocumentsPendingSignature?policyNumber="+ HttpUtility.UrlEncode(policyNumber)))
             {
                 documents = http.GetObjectAsync("").OrderBy(x => x.DocumentType).ToList();
             }
@@ -45,6 +46,7 @@ namespace CustomerAccess.FrontEnd.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult PostSignatureOnline(List<long> documentIds, string policyNumber)
         {
             SignatureOnlineModel signatureOnlineModel = new SignatureOnlineModel()

@@ -13,9 +13,15 @@ namespace CustomerAccess.WebApi.Controllers
             return new ClientsService().GetClientFilter(PolicyNumber, TypDoc, NumDoc, Sex);
         }
 
+        /// <summary>
+        /// Null unless the client is the user's own.
+        /// </summary>
         [HttpGet]
-        public Clients Client(string id)
+        public Clients Client(string id, string user)
         {
+            if (!new UsersService().ValidateUserByClient(id, user))
+                return null;
+
             return new ClientsService().GetClient(id);
         }
 

@@ -44,13 +44,13 @@ namespace CustomerAccess.WebApi.Controllers
         }
 
         /// <summary>
-        /// The letter's file pieces; empty unless the user may see the letter.
+        /// The letter's file pieces; null unless the user may see the letter.
         /// </summary>
         [HttpGet]
         public ICollection<byte[]> CommunicationsId(int id, string user)
         {
             if (!new UsersService().ValidateUserByDocumentation(id, user))
-                return new List<byte[]>();
+                return null;
 
             return new DocumentLetterService().GetDocumentLetterId(id);
         }

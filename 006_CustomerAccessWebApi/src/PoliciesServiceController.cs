@@ -53,11 +53,14 @@ namespace CustomerAccess.WebApi.Controllers
 
         /// <summary>
         /// The newest request of the policy and address type, or one holding just those two when
-        /// there is none.
+        /// there is none; null unless the user may see the application.
         /// </summary>
         [HttpGet]
-        public ChangeAddressRequestModel ChangeAddressRequest(string applicationId, int addressTypeId)
+        public ChangeAddressRequestModel ChangeAddressRequest(string applicationId, int addressTypeId, string user)
         {
+            if (!new UsersService().ValidateUserByAppId(applicationId, user))
+                return null;
+
             var model = new ChangeAddressRequestModel { ApplicationId = applicationId, AddressTypeId = addressTypeId };
             var request = new ChangeAddressRequestService().GetAllByPolicy(applicationId, addressTypeId).OrderByDescending(x => x.Id).FirstOrDefault();
             if (request != null)
@@ -72,9 +75,15 @@ namespace CustomerAccess.WebApi.Controllers
             return model;
         }
 
+        /// <summary>
+        /// Success false unless the user may see the application.
+        /// </summary>
         [HttpPost]
-        public ResultModel<ChangeAddressRequestModel> ChangeAddressRequest(ChangeAddressRequestModel model)
+        public ResultModel<ChangeAddressRequestModel> ChangeAddressRequest(ChangeAddressRequestModel model, string user)
         {
+            if (!new UsersService().ValidateUserByAppId(model.ApplicationId, user))
+                return new ResultModel<ChangeAddressRequestModel> { Success = false, Data = model };
+
             try
             {
                 new ChangeAddressRequestService().InsertEntity(new ChangeAddressRequest
@@ -96,8 +105,11 @@ namespace CustomerAccess.WebApi.Controllers
         }
 
         [HttpGet]
-        public ChangeMailRequestModel ChangeMailRequest(string applicationId)
+        public ChangeMailRequestModel ChangeMailRequest(string applicationId, string user)
         {
+            if (!new UsersService().ValidateUserByAppId(applicationId, user))
+                return null;
+
             var model = new ChangeMailRequestModel { ApplicationId = applicationId };
             var request = new ChangeMailRequestService().GetAllByPolicy(applicationId).OrderByDescending(x => x.Id).FirstOrDefault();
             if (request != null)
@@ -106,8 +118,11 @@ namespace CustomerAccess.WebApi.Controllers
         }
 
         [HttpPost]
-        public ResultModel<ChangeMailRequestModel> ChangeMailRequest(ChangeMailRequestModel model)
+        public ResultModel<ChangeMailRequestModel> ChangeMailRequest(ChangeMailRequestModel model, string user)
         {
+            if (!new UsersService().ValidateUserByAppId(model.ApplicationId, user))
+                return new ResultModel<ChangeMailRequestModel> { Success = false, Data = model };
+
             try
             {
                 new ChangeMailRequestService().InsertEntity(new ChangeMailRequest
@@ -124,8 +139,11 @@ namespace CustomerAccess.WebApi.Controllers
         }
 
         [HttpGet]
-        public ChangePhoneRequestModel ChangePhoneRequest(string applicationId, int phoneTypeId)
+        public ChangePhoneRequestModel ChangePhoneRequest(string applicationId, int phoneTypeId, string user)
         {
+            if (!new UsersService().ValidateUserByAppId(applicationId, user))
+                return null;
+
             var model = new ChangePhoneRequestModel { ApplicationId = applicationId, PhoneTypeId = phoneTypeId };
             var request = new ChangePhoneRequestService().GetAllByPolicy(applicationId, phoneTypeId).OrderByDescending(x => x.Id).FirstOrDefault();
             if (request != null)
@@ -139,8 +157,11 @@ namespace CustomerAccess.WebApi.Controllers
         }
 
         [HttpPost]
-        public ResultModel<ChangePhoneRequestModel> ChangePhoneRequest(ChangePhoneRequestModel model)
+        public ResultModel<ChangePhoneRequestModel> ChangePhoneRequest(ChangePhoneRequestModel model, string user)
         {
+            if (!new UsersService().ValidateUserByAppId(model.ApplicationId, user))
+                return new ResultModel<ChangePhoneRequestModel> { Success = false, Data = model };
+
             try
             {
                 new ChangePhoneRequestService().InsertEntity(new ChangePhoneRequest

@@ -166,6 +166,7 @@ INSERT INTO TypeDocs VALUES (1, 1, 'Póliza', 30, 'FPG'), (2, 1, 'Resumen anual'
             var client = (Clients)((PartialViewResult)Controller<ClientController>().Client("N100")).Model;
             Assert.Equal(new[] { "ana@example.com", "4444-5555", "15-6666-7777", "Calle 1" },
                 new[] { client.EMail, client.Phone, client.CelularPhone, client.LegalTaxAddress.Address });
+            Assert.Null(((PartialViewResult)Controller<ClientController>().Client("N200")).Model);
 
             var beneficiaries = (IEnumerable<Beneficiaries>)((PartialViewResult)Controller<BeneficiariesController>().Beneficiaries("A1")).Model;
             Assert.Equal("Juan", beneficiaries.Single().FirstName);
@@ -194,6 +195,8 @@ INSERT INTO TypeDocs VALUES (1, 1, 'Póliza', 30, 'FPG'), (2, 1, 'Resumen anual'
             var mail = new ChangeMailRequestModel { ApplicationId = "A1", Mail = "nueva@example.com" };
             Assert.True(Data<ResultModel<ChangeMailRequestModel>>(policies.ChangeMailRequest(mail)).Success);
             Assert.Equal("nueva@example.com", Data<ChangeMailRequestModel>(policies.ChangeMailRequest("A1")).Mail);
+            Assert.Null(Data<ChangeAddressRequestModel>(policies.ChangeAddressRequest("A3", 1)));
+            Assert.False(Data<ResultModel<ChangeMailRequestModel>>(policies.ChangeMailRequest(new ChangeMailRequestModel { ApplicationId = "A3", Mail = "nueva@example.com" })).Success);
 
             // Tokens are Base64: '+', '/' and '=' must reach the service as they are.
             TestDatabase.Execute("UPDATE ChangeMailRequests SET TokenValidate = 'a+b/c='");
@@ -210,6 +213,9 @@ INSERT INTO TypeDocs VALUES (1, 1, 'Póliza', 30, 'FPG'), (2, 1, 'Resumen anual'
             var one = (FileStreamResult)policies.GetPolicyReport("[\"A1\"]");
             Assert.Equal("Poliza 123.pdf", one.FileDownloadName);
             Assert.Equal(Letter, Bytes(one));
+
+            var clause = (FileStreamResult)policies.GetNonRepetitionClauseReport("[\"A1\"]", "{\"30-11111111-1\":\"Perez & Hijos SA\"}");
+            Assert.Equal("Clausula de no Repeticion 123.pdf", clause.FileDownloadName);
 
             var several = (FileStreamResult)policies.GetAnnualSummaryReport("[\"A1\",\"A2\"]");
             Assert.Equal("application/zip", several.ContentType);
@@ -258,6 +264,11 @@ INSERT INTO TypeDocs VALUES (1, 1, 'Póliza', 30, 'FPG'), (2, 1, 'Resumen anual'
             Assert.Equal(DocumentPendingSignatureTypeEnum.AltaPólizaTomadorYOtros, index.ViewData["DocumentPendingSignatureType"]);
             Assert.Equal(1, Data<ResultModel<int>>(signing.GetPendingDocumentation()).Data);
 
+            // A post without the form's anti-forgery token is refused.
+            var post = new ReflectedActionDescriptor(typeof(SigningOfDocumentsController).GetMethod("PostSignatureOnline"), "PostSignatureOnline", new ReflectedControllerDescriptor(typeof(SigningOfDocumentsController)));
+            var authorization = new AuthorizationContext(signing.ControllerContext, post);
+            Assert.Throws<HttpAntiForgeryException>(() => post.GetFilterAttributes(true).OfType<IAuthorizationFilter>().ToList().ForEach(f => f.OnAuthorization(authorization)));
+
             Assert.True(Data<ResultModel<long>>(signing.PostSignatureOnline(new List<long> { 1, 2 }, "123")).Success);
             Assert.Equal(0, Data<ResultModel<int>>(signing.GetPendingDocumentation()).Data);
         }
@@ -280,6 +291,11 @@ INSERT INTO TypeDocs VALUES (1, 1, 'Póliza', 30, 'FPG'), (2, 1, 'Resumen anual'
         public void ImpersonationFindsTheCustomersUserOrAnswersError()
         {
             var policies = Controller<PoliciesController>();
+            // A customer is not customer service.
+            Assert.Equal("{\"status\" : \"Error\" }", Data<string>(policies.ValidateImpersonateUser("999", "1", "30999888", "1")));
+            Assert.Equal("ana", policies.GetUser());
+
+            SetHeader("CustomerAccess_MemberOf", "CN=AtencionClientes,OU=Grupos");
             Assert.Equal("{\"status\" : \"Error\" }", Data<string>(policies.ValidateImpersonateUser("555", "1", "1", "1")));
             Assert.Null(SessionManager.ImpersonateUser);
 

@@ -93,7 +93,7 @@ INSERT INTO EncryptedFileStore (FileGuid, PieceNo, Data) VALUES (@p2, 1, @p4), (
             Assert.Null(Get<Users>("AccountService/User?id=nobody"));
             Assert.Equal("jperez", Get<Users>("AccountService/UserByClient?DocType=DNI&DocNumber=20123456&Sex=M").User);
             Assert.Equal("C1", Get<Clients>("ClientsService/ClientFilter?PolicyNumber=1001&TypDoc=&NumDoc=&Sex=").ClientId);
-            Assert.Equal("Juan Perez", Get<Clients>("ClientsService/Client/C1").FullName);
+            Assert.Equal("Juan Perez", Get<Clients>("ClientsService/Client/C1?user=jperez").FullName);
             Assert.Equal("Ana", Get<List<Beneficiaries>>("ClientsService/Beneficiaries?appId=A1&user=jperez").Single().FirstName);
         }
 
@@ -113,7 +113,10 @@ INSERT INTO EncryptedFileStore (FileGuid, PieceNo, Data) VALUES (@p2, 1, @p4), (
             Assert.Empty(Get<List<Payments>>("PoliciesService/Payments?id=A1&currency=USD&user=mgomez"));
             Assert.Empty(Get<List<Products>>("ProductsService/Products?id=A1&currency=USD&user=mgomez"));
             Assert.Empty(Get<List<Beneficiaries>>("ClientsService/Beneficiaries?appId=A1&user=mgomez"));
-            Assert.Empty(Get<List<byte[]>>("DocumentService/CommunicationsId?id=1&user=mgomez"));
+            Assert.Null(Get<Clients>("ClientsService/Client/C1?user=mgomez"));
+            Assert.Null(Get<List<byte[]>>("DocumentService/CommunicationsId?id=1&user=mgomez"));
+            Assert.Null(Get<ChangeMailRequestModel>("PoliciesService/ChangeMailRequest?applicationId=A1&user=mgomez"));
+            Assert.False(Post<ResultModel<ChangeMailRequestModel>>("PoliciesService/ChangeMailRequest?user=mgomez", new ChangeMailRequestModel { ApplicationId = "A1", Mail = "marta@example.com" }).Success);
             var filter = new TransactionFilterModel { ApplicationIds = new List<string> { "A1" }, TransactionTypesIds = new List<int> { 8 }, User = "mgomez" };
             Assert.Empty(Post<ResultModel<List<object>>>("TransactionService/GetAllByPolicy", filter).Data);
         }
@@ -122,19 +125,19 @@ INSERT INTO EncryptedFileStore (FileGuid, PieceNo, Data) VALUES (@p2, 1, @p4), (
         public void ChangeRequestsAreSavedAndReadBack()
         {
             var province = Get<List<ProvinceModel>>("PoliciesService/GetProvinces").Single(p => p.Name == "Córdoba");
-            Assert.Null(Get<ChangeAddressRequestModel>("PoliciesService/ChangeAddressRequest?applicationId=A1&addressTypeId=1").Address);
+            Assert.Null(Get<ChangeAddressRequestModel>("PoliciesService/ChangeAddressRequest?applicationId=A1&addressTypeId=1&user=jperez").Address);
 
             var address = new ChangeAddressRequestModel { ApplicationId = "A1", AddressTypeId = 1, Address = "Colon 50", Floor = 2, ZipCode = "5000", ProvinceId = province.Id };
-            Assert.True(Post<ResultModel<ChangeAddressRequestModel>>("PoliciesService/ChangeAddressRequest", address).Success);
+            Assert.True(Post<ResultModel<ChangeAddressRequestModel>>("PoliciesService/ChangeAddressRequest?user=jperez", address).Success);
             var phone = new ChangePhoneRequestModel { ApplicationId = "A1", PhoneTypeId = 5, CountryCodeNumber = 54, ProvinceCodeNumber = 351, Number = 155551234 };
-            Assert.True(Post<ResultModel<ChangePhoneRequestModel>>("PoliciesService/ChangePhoneRequest", phone).Success);
+            Assert.True(Post<ResultModel<ChangePhoneRequestModel>>("PoliciesService/ChangePhoneRequest?user=jperez", phone).Success);
             var mail = new ChangeMailRequestModel { ApplicationId = "A1", Mail = "juan@example.com" };
-            Assert.True(Post<ResultModel<ChangeMailRequestModel>>("PoliciesService/ChangeMailRequest", mail).Success);
+            Assert.True(Post<ResultModel<ChangeMailRequestModel>>("PoliciesService/ChangeMailRequest?user=jperez", mail).Success);
 
-            var savedAddress = Get<ChangeAddressRequestModel>("PoliciesService/ChangeAddressRequest?applicationId=A1&addressTypeId=1");
+            var savedAddress = Get<ChangeAddressRequestModel>("PoliciesService/ChangeAddressRequest?applicationId=A1&addressTypeId=1&user=jperez");
             Assert.Equal(new object[] { "Colon 50", 2, "5000", province.Id }, new object[] { savedAddress.Address, savedAddress.Floor, savedAddress.ZipCode, savedAddress.ProvinceId });
-            Assert.Equal(155551234, Get<ChangePhoneRequestModel>("PoliciesService/ChangePhoneRequest?applicationId=A1&phoneTypeId=5").Number);
-            Assert.Equal("juan@example.com", Get<ChangeMailRequestModel>("PoliciesService/ChangeMailRequest?applicationId=A1").Mail);
+            Assert.Equal(155551234, Get<ChangePhoneRequestModel>("PoliciesService/ChangePhoneRequest?applicationId=A1&phoneTypeId=5&user=jperez").Number);
+            Assert.Equal("juan@example.com", Get<ChangeMailRequestModel>("PoliciesService/ChangeMailRequest?applicationId=A1&user=jperez").Mail);
 
             string token;
             using (var context = new GenericDbContext())
@@ -148,7 +151,7 @@ INSERT INTO EncryptedFileStore (FileGuid, PieceNo, Data) VALUES (@p2, 1, @p4), (
         {
             var address = new ChangeAddressRequestModel { ApplicationId = "X9", AddressTypeId = 1, Address = "Colon 50", ProvinceId = 1 };
 
-            Assert.False(Post<ResultModel<ChangeAddressRequestModel>>("PoliciesService/ChangeAddressRequest", address).Success);
+            Assert.False(Post<ResultModel<ChangeAddressRequestModel>>("PoliciesService/ChangeAddressRequest?user=jperez", address).Success);
         }
 
         [Fact]
@@ -180,7 +183,7 @@ INSERT INTO EncryptedFileStore (FileGuid, PieceNo, Data) VALUES (@p2, 1, @p4), (
         public void TransactionService()
         {
             Assert.Equal("Cambio Email", Get<Dictionary<int, string>>("TransactionService/GetTransactionTypes")[7]);
-            Post<ResultModel<ChangeMailRequestModel>>("PoliciesService/ChangeMailRequest", new ChangeMailRequestModel { ApplicationId = "A1", Mail = "juan@example.com" });
+            Post<ResultModel<ChangeMailRequestModel>>("PoliciesService/ChangeMailRequest?user=jperez", new ChangeMailRequestModel { ApplicationId = "A1", Mail = "juan@example.com" });
             var filter = new TransactionFilterModel { ApplicationIds = new List<string> { "A1" }, TransactionTypesIds = new List<int> { 1, 7 }, User = "jperez" };
 
             var result = Post<ResultModel<List<ChangeMailRequest>>>("TransactionService/GetAllByPolicy", filter);
