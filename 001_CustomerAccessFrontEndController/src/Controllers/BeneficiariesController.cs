@@ -19,7 +19,7 @@ namespace CustomerAccess.FrontEnd.Controllers
         {
             using (var clients = new GenericHttpClient<Beneficiaries, string>("ClientsService/Beneficiaries?appId="+HttpUtility.UrlEncode(id)+"&user="+GetUser()))
             {
-                return PartialView("~/Views/Beneficiaries/_Beneficiaries.cshtml", clients.GestListAsync());
+                return PartialView("~/Views/Beneficiaries/_Beneficiaries.cshtml", clients.GetListAsync());
             }
         }
     }

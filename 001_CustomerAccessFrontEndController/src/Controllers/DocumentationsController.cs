@@ -20,7 +20,7 @@ namespace CustomerAccess.FrontEnd.Controllers
         {
             using (var clients = new GenericHttpClient<FormClients, string>("DocumentService/FormsClients"))
             {
-				return View("OnlineManagement", clients.GestListAsync());
+				return View("OnlineManagement", clients.GetListAsync());
             }
         }
 
@@ -28,7 +28,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			using (var clients = new GenericHttpClient<Faqs, string>("DocumentService/Faqs"))
 			{
-				return View("Faqs",clients.GestListAsync());
+				return View("Faqs",clients.GetListAsync());
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 			{
 				using (var clients = new GenericHttpClient<DocumentLetters, string>("DocumentService/Communications?clientid=" + clientid))
 				{
-					return Json(clients.GestListAsync(), JsonRequestBehavior.AllowGet);
+					return Json(clients.GetListAsync(), JsonRequestBehavior.AllowGet);
 				}
 			}
 			else
@@ -72,7 +72,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			using (var clients = new GenericHttpClient<GroupsDocs, string>("DocumentService/Groups"))
 			{
-				return clients.GestListAsync();
+				return clients.GetListAsync();
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 			{
 				using (var clients = new GenericHttpClient<byte[], string>("DocumentService/CommunicationsId?id=" + HttpUtility.UrlEncode(id)+ "&user="+GetUser()))
 				{
-					var byteArray = clients.GestListAsync();
+					var byteArray = clients.GetListAsync();
 					var arraySize = byteArray == null ? 0 : byteArray.Sum(arr => arr.Length);
 
 					var max = new byte[arraySize];

@@ -18,7 +18,7 @@ namespace CustomerAccess.FrontEnd.Controllers
         {
             using (var clients = new GenericHttpClient<Payments, string>("PoliciesService/Payments?id="+HttpUtility.UrlEncode(id)+"&currency="+ HttpUtility.UrlEncode(currency) + "&user="+GetUser()))
             {
-                return PartialView("~/Views/PaymentsDetail/_PaymentsDetail.cshtml", clients.GestListAsync());
+                return PartialView("~/Views/PaymentsDetail/_PaymentsDetail.cshtml", clients.GetListAsync());
             }
         }
     }

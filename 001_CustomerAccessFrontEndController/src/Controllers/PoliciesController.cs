@@ -49,7 +49,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			IEnumerable<Model.Policies.Policies> listEntities;
 			using (var restClient = new GenericHttpClient<Model.Policies.Policies, string>("PoliciesService/StatusPolicies?status=" + HttpUtility.UrlEncode(status) + "&clientid=" + GetUser()))
-				listEntities = restClient.GestListAsync();
+				listEntities = restClient.GetListAsync();
 
 			if (listEntities.Any())
 			{
@@ -68,7 +68,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 			string query = "?status=Activa&clientid=" + GetUser();
 			using (var restClient = new GenericHttpClient<Model.Policies.Policies, string>("PoliciesService/StatusPolicies" + query))
 			{
-				var registers = restClient.GestListAsync().Select(c => { return new { Value = c.PolicyNumber, Text = c.PolicyNumber }; });
+				var registers = restClient.GetListAsync().Select(c => { return new { Value = c.PolicyNumber, Text = c.PolicyNumber }; });
 
 				return Json(registers.ToList(), JsonRequestBehavior.AllowGet);
 			}

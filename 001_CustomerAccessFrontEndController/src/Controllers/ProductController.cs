@@ -28,7 +28,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 			string query = "?id=" + HttpUtility.UrlEncode(id) + "&currency=" + HttpUtility.UrlEncode(currency) + "&user=" + GetUser();
 			using (var restClient = new GenericHttpClient<Model.Products.Products, string>("ProductsService/Products" + query))
 			{
-				return PartialView("~/Views/Product/_Products.cshtml", restClient.GestListAsync());
+				return PartialView("~/Views/Product/_Products.cshtml", restClient.GetListAsync());
 			}
 		}
 		#endregion

@@ -26,7 +26,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 			string URLPolicies = "?status=Activa&clientid=" + GetUser();
 			using (var clients = new GenericHttpClient<CustomerAccess.Model.Policies.Policies, string>("PoliciesService/StatusPolicies" + URLPolicies))
 			{
-				var data = clients.GestListAsync();
+				var data = clients.GetListAsync();
 				var dict = new Dictionary<string, string>();
 				foreach (var policy in data)
 				{

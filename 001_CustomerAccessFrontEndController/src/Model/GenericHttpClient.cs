@@ -28,7 +28,7 @@ namespace CustomerAccess.FrontEnd.Model
 			return Read<T>(client.GetAsync(resource + suffix).GetAwaiter().GetResult());
 		}
 
-		public ICollection<T> GestListAsync()
+		public ICollection<T> GetListAsync()
 		{
 			return Read<ICollection<T>>(client.GetAsync(resource).GetAwaiter().GetResult());
 		}
