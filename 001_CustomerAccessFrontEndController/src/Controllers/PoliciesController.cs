@@ -117,9 +117,9 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			ResultModel<ChangeAddressRequestModel> resultModel = new ResultModel<ChangeAddressRequestModel>();
 
-			using (var restCLient = new GenericHttpClient<ResultModel<ChangeAddressRequestModel>, string>("PoliciesService/ChangeAddressRequest?user=" + GetUser()))
+			using (var restClient = new GenericHttpClient<ResultModel<ChangeAddressRequestModel>, string>("PoliciesService/ChangeAddressRequest?user=" + GetUser()))
 			{
-				resultModel = restCLient.PostAsync(model);
+				resultModel = restClient.PostAsync(model);
 			}
 
 			return Json(resultModel);
@@ -132,9 +132,9 @@ namespace CustomerAccess.FrontEnd.Controllers
 		[HttpGet]
 		public ActionResult GetProvinces()
 		{
-			using (var restCLient = new GenericHttpClient<IList<ProvinceModel>, string>("PoliciesService/GetProvinces"))
+			using (var restClient = new GenericHttpClient<IList<ProvinceModel>, string>("PoliciesService/GetProvinces"))
 			{
-				var provinces = restCLient.GetObjectAsync("");
+				var provinces = restClient.GetObjectAsync("");
 
 				return Json(provinces, JsonRequestBehavior.AllowGet);
 			}
@@ -170,9 +170,9 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			ResultModel<ChangeMailRequestModel> resultModel = new ResultModel<ChangeMailRequestModel>();
 
-			using (var restCLient = new GenericHttpClient<ResultModel<ChangeMailRequestModel>, string>("PoliciesService/ChangeMailRequest?user=" + GetUser()))
+			using (var restClient = new GenericHttpClient<ResultModel<ChangeMailRequestModel>, string>("PoliciesService/ChangeMailRequest?user=" + GetUser()))
 			{
-				resultModel = restCLient.PostAsync(model);
+				resultModel = restClient.PostAsync(model);
 			}
 
 			return Json(resultModel);
@@ -209,9 +209,9 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			ResultModel<ChangePhoneRequestModel> resultModel = new ResultModel<ChangePhoneRequestModel>();
 
-			using (var restCLient = new GenericHttpClient<ResultModel<ChangePhoneRequestModel>, string>("PoliciesService/ChangePhoneRequest?user=" + GetUser()))
+			using (var restClient = new GenericHttpClient<ResultModel<ChangePhoneRequestModel>, string>("PoliciesService/ChangePhoneRequest?user=" + GetUser()))
 			{
-				resultModel = restCLient.PostAsync(model);
+				resultModel = restClient.PostAsync(model);
 			}
 
 			return Json(resultModel);
