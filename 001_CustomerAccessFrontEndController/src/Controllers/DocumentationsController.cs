@@ -102,12 +102,12 @@ namespace CustomerAccess.FrontEnd.Controllers
 			{
 				using (var clients = new GenericHttpClient<byte[], string>("DocumentService/CommunicationsId?id=" + HttpUtility.UrlEncode(id)+ "&user="+GetUser()))
 				{
-					var byteArray = clients.GetListAsync();
-					var arraySize = byteArray == null ? 0 : byteArray.Sum(arr => arr.Length);
+					var byteArrays = clients.GetListAsync();
+					var arraySize = byteArrays == null ? 0 : byteArrays.Sum(arr => arr.Length);
 
 					var max = new byte[arraySize];
 
-					if (byteArray != null)
+					if (byteArrays != null)
 					{
 						var dl = DocumentDownloaded(id);
 
@@ -116,7 +116,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 						if (FirstDownload != null && LastDownload != null)
 						{
 							var stream = new System.IO.MemoryStream();
-							foreach (var arr in byteArray)
+							foreach (var arr in byteArrays)
 							{
 								stream.Write(arr, 0, arr.Length);
 

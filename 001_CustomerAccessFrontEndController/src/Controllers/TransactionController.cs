@@ -23,8 +23,8 @@ namespace CustomerAccess.FrontEnd.Controllers
 				ViewData["TransactionTypes"] = data;
 			}
 
-			string URLPolicies = "?status=Activa&clientid=" + GetUser();
-			using (var clients = new GenericHttpClient<CustomerAccess.Model.Policies.Policies, string>("PoliciesService/StatusPolicies" + URLPolicies))
+			string query = "?status=Activa&clientid=" + GetUser();
+			using (var clients = new GenericHttpClient<CustomerAccess.Model.Policies.Policies, string>("PoliciesService/StatusPolicies" + query))
 			{
 				var data = clients.GetListAsync();
 				var dict = new Dictionary<string, string>();
