@@ -111,9 +111,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 					{
 						var dl = DocumentDownloaded(id);
 
-						var FirstDownload = dl.FirstDownload;
-						var LastDownload = dl.LastDownload;
-						if (FirstDownload != null && LastDownload != null)
+						if (dl.FirstDownload != null && dl.LastDownload != null)
 						{
 							var stream = new System.IO.MemoryStream();
 							foreach (var arr in byteArrays)
@@ -123,12 +121,10 @@ namespace CustomerAccess.FrontEnd.Controllers
 							}
 
 							stream.Position = 0;
-							var result = new FileStreamResult(stream, "application/pdf")
+							return new FileStreamResult(stream, "application/pdf")
 							{
 								FileDownloadName = dl.FileName
 							};
-
-							return result;
 						}
 
 

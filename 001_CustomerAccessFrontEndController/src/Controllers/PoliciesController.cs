@@ -83,8 +83,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 			{
 				ViewBag.Active = isActive.HasValue && isActive.Value ? "1" : "0";
 
-				var entity = restClient.GetObjectAsync("");
-				return View(entity);
+				return View(restClient.GetObjectAsync(""));
 			}
 		}
 
@@ -412,8 +411,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 				new { TypeDoc = 7, Descript = "CUIT" }  //Clave única de identificación tributaria
 			};
 
-			var items = new SelectList(listForDropDown, "TypeDoc", "Descript");
-			return items;
+			return new SelectList(listForDropDown, "TypeDoc", "Descript");
 		}
 
 		private SelectList GetSexTypeList()
@@ -425,8 +423,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 				new { Sex = 3, Descript = "Compañia" },
 			};
 
-			var items = new SelectList(listForDropDown, "Sex", "Descript");
-			return items;
+			return new SelectList(listForDropDown, "Sex", "Descript");
 		}
 
 

@@ -73,8 +73,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 
             using (var http = new GenericHttpClient<List<string>, string>("SigningOfDocumentsService/GetPoliciesPendingSignatureByUser?userName=" + GetUser()))
             {
-                List<string> response = http.GetObjectAsync("");
-                result.Data = response.Count;
+                result.Data = http.GetObjectAsync("").Count;
                 result.Success = true;
             }
 

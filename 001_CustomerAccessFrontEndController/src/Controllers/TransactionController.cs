@@ -19,8 +19,7 @@ namespace CustomerAccess.FrontEnd.Controllers
 		{
 			using (var clients = new GenericHttpClient<IDictionary<int, string>, string>("TransactionService/GetTransactionTypes"))
 			{
-				var data = clients.GetObjectAsync("");
-				ViewData["TransactionTypes"] = data;
+				ViewData["TransactionTypes"] = clients.GetObjectAsync("");
 			}
 
 			string query = "?status=Activa&clientid=" + GetUser();
