@@ -90,7 +90,7 @@ namespace CustomerAccess.Repository.Repositories
         /// </summary>
         public Clients GetClientFilter(string PolicyNumber, string TypDoc, string NumDoc, string Sex)
         {
-            string _client = string.Empty;
+            string _clientId = string.Empty;
             var context = GetContext();
             IPoliciesRepository _policyRepository = new PoliciesRepository(context);
             if (!string.IsNullOrWhiteSpace(PolicyNumber))
@@ -98,23 +98,23 @@ namespace CustomerAccess.Repository.Repositories
                 OpenKeySymmetric();
                 var _pol = _policyRepository.GetPolicyByPolicyNumber(PolicyNumber);
                 if (_pol != null)
-                    _client = _pol.ClientId;
+                    _clientId = _pol.ClientId;
                 CloseKeySymmetric();
             }
-            if (string.IsNullOrWhiteSpace(_client))
+            if (string.IsNullOrWhiteSpace(_clientId))
             {
                 OpenKeySymmetric();
                 var _cli = GetClient(TypDoc, NumDoc, Sex);
                 if (_cli != null)
-                    _client = _cli.ClientId;
+                    _clientId = _cli.ClientId;
                 CloseKeySymmetric();
             }
-            if (!string.IsNullOrWhiteSpace(_client))
+            if (!string.IsNullOrWhiteSpace(_clientId))
             {
                 OpenKeySymmetric();
                 // The reload is by id only and has no J/N prefix filter, unlike GetClient by
                 // documents.
-                var cli = context.Set<Clients>().FirstOrDefault(m => m.ClientId == _client);
+                var cli = context.Set<Clients>().FirstOrDefault(m => m.ClientId == _clientId);
                 CloseKeySymmetric();
                 return cli;
             }
@@ -134,7 +134,7 @@ namespace CustomerAccess.Repository.Repositories
             GenericDbContext context = GetContext();
 
             IPoliciesRepository _policyRepository = new PoliciesRepository(context);
-            IUsersRepository _users = new UsersRepository(context);
+            IUsersRepository _usersRepository = new UsersRepository(context);
 
             OpenKeySymmetric();
             _policyRepository.GetPolicyByPolicyNumber(policy);
@@ -143,11 +143,11 @@ namespace CustomerAccess.Repository.Repositories
             if (client != null && (!client.DateOfBirth.HasValue || _dates.Contains(client.DateOfBirth.Value)))
             {
 
-                var _users1 = _users.GetUser(user);
+                var _user = _usersRepository.GetUser(user);
                 // The existing user check trims the stored values but not the arguments, so padded
                 // input never matches.
                 bool dni = context.Users.Where(u => u.DocNumber.Trim() == DocNumber && u.Policy.Trim() == policy).Count() > 0;
-                if (_users1 != null || dni)
+                if (_user != null || dni)
                 {
                     validate = eStatusCreate.UserExist;
                 }
@@ -179,7 +179,7 @@ namespace CustomerAccess.Repository.Repositories
             OpenKeySymmetric();
             // The ToList result is never null, so the check below only depends on the policy being
             // found.
-            var _client = context.Set<Clients>().AsParallel().Where(m => (m.DocType == DocType && m.DocNumber == DocNumber && m.Sex == Sex)).ToList();
+            var _clients = context.Set<Clients>().AsParallel().Where(m => (m.DocType == DocType && m.DocNumber == DocNumber && m.Sex == Sex)).ToList();
             
             var _policy = context.Set<Policies>().Include(p => p.Clients).FirstOrDefault(m => m.PolicyNumber.Trim() == policy);
             var _status = this.GetContext().Set<StatusPols>().Where(m => m.IsDeleted == false).ToList();
@@ -192,7 +192,7 @@ namespace CustomerAccess.Repository.Repositories
             {
                 return eStatusCreate.UserAlreadyCreate;
             }
-            else if (_client != null && _policy != null)
+            else if (_clients != null && _policy != null)
             {
                 // Policy status text is matched to active, non-deleted StatusPols entries,
                 // ignoring case and padding. The matching entry's values are then copied onto the
@@ -207,12 +207,12 @@ namespace CustomerAccess.Repository.Repositories
                 {
                     return eStatusCreate.PolicyInvalid;
                 }
-                var _client1 = _client.FirstOrDefault(m => m.ClientId.Trim() == _policy.ClientId.Trim());
+                var _policyClient = _clients.FirstOrDefault(m => m.ClientId.Trim() == _policy.ClientId.Trim());
                 
-                if (_client1 != null)
+                if (_policyClient != null)
                 {
-                    var _user1 = context.Set<Users>().FirstOrDefault(m => m.DocType.Trim() == _client1.DocType.Trim() && m.Policy.Trim() == _policy.PolicyNumber.Trim() && m.DocNumber.Trim() == _client1.DocNumber.Trim() && m.Sex.Trim() == _client1.Sex.Trim());
-                    if (_user1 != null)
+                    var _policyUser = context.Set<Users>().FirstOrDefault(m => m.DocType.Trim() == _policyClient.DocType.Trim() && m.Policy.Trim() == _policy.PolicyNumber.Trim() && m.DocNumber.Trim() == _policyClient.DocNumber.Trim() && m.Sex.Trim() == _policyClient.Sex.Trim());
+                    if (_policyUser != null)
                     {
 
                         return eStatusCreate.UserExist;
@@ -237,10 +237,10 @@ namespace CustomerAccess.Repository.Repositories
         {
             string[] patterns = { "dd/MM/yyyy", "MM/dd/yyyy" };
             List<DateTime> _dates = new List<DateTime>();
-            foreach (string txt in patterns)
+            foreach (string pattern in patterns)
             {
                 DateTime result = DateTime.MinValue;
-                if (DateTime.TryParseExact(strDate, txt, null, System.Globalization.DateTimeStyles.None, out result))
+                if (DateTime.TryParseExact(strDate, pattern, null, System.Globalization.DateTimeStyles.None, out result))
                 {
                     _dates.Add(result);
                 }
