@@ -41,8 +41,8 @@ namespace CustomerAccess.Repository.Repositories
             var user = GetContext().Set<Users>().Where(m => m.User == clientid).FirstOrDefault();
             if (user != null)
             {
-                var policies = GetContext().Set<Policies>().Include(c => c.Clients).Include(c=>c.InsuredClient).Where(m => m.Clients.DocType.Trim().ToUpper() == user.DocType.Trim().ToUpper() && m.Clients.DocNumber.Trim().ToUpper() == user.DocNumber.Trim().ToUpper() && m.Clients.Sex.Trim().ToUpper() == user.Sex.Trim().ToUpper()).Select(m => m.PolicyNumber.Trim()).ToList();
-                response = GetContext().Set<DocumentLetters>().Where(m => policies.Contains(m.PolicyNumber.Trim())).ToList();
+                var policyNumbers = GetContext().Set<Policies>().Include(c => c.Clients).Include(c=>c.InsuredClient).Where(m => m.Clients.DocType.Trim().ToUpper() == user.DocType.Trim().ToUpper() && m.Clients.DocNumber.Trim().ToUpper() == user.DocNumber.Trim().ToUpper() && m.Clients.Sex.Trim().ToUpper() == user.Sex.Trim().ToUpper()).Select(m => m.PolicyNumber.Trim()).ToList();
+                response = GetContext().Set<DocumentLetters>().Where(m => policyNumbers.Contains(m.PolicyNumber.Trim())).ToList();
                 
                 foreach (var item in response)
                 {

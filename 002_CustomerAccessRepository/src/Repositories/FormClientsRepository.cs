@@ -28,11 +28,11 @@ namespace CustomerAccess.Repository.Repositories
         {
             // Throws on a non-numeric id, and First throws when no form has that id; the key is
             // closed either way.
-            int varId = int.Parse(id);
+            int formId = int.Parse(id);
             OpenKeySymmetric();
             try
             {
-                return GetContext().Set<FormClients>().First(m => m.Id == varId);
+                return GetContext().Set<FormClients>().First(m => m.Id == formId);
             }
             finally
             {

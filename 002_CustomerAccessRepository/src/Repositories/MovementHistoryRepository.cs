@@ -23,9 +23,9 @@ namespace CustomerAccess.Repository.Repositories
             OpenKeySymmetric();
             // All three filters must match; an empty list means no movement for that application,
             // coverage and transaction.
-            var payms = GetContext().Set<MovementHistory>().Where(m => m.ApplicationId == id && m.Coverage == cover && m.Transact == transac).ToList();
+            var movements = GetContext().Set<MovementHistory>().Where(m => m.ApplicationId == id && m.Coverage == cover && m.Transact == transac).ToList();
             CloseKeySymmetric();
-            return payms;
+            return movements;
         }
 
      }

@@ -100,13 +100,13 @@ namespace CustomerAccess.Repository.Repositories
         /// </summary>
         public ICollection<Policies> GetStatusPolicies(string status, string clientid)
         {
-            IUsersRepository inRepositoryClient = new UsersRepository(context);
+            IUsersRepository inRepositoryUser = new UsersRepository(context);
             IStatusPolsRepository inRepositoryStatusPols = new StatusPolsRepository(context);
             IClientsRepository inRepository = new ClientsRepository(context);
             try
             {
                 OpenKeySymmetric();
-                var user = inRepositoryClient.GetUser(clientid);
+                var user = inRepositoryUser.GetUser(clientid);
                 
                 // Only the stored document number is uppercased, so a user number with lowercase
                 // letters never matches.

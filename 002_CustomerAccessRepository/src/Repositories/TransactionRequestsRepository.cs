@@ -130,7 +130,7 @@ namespace CustomerAccess.Repository.Repositories
             {
                 var list = new List<ITransaction>();
                 var transactionIds = transactions.Select(t => t.Id).ToList();
-                var tmp = GetContext().Set<SignatureRequest>().Include(nameof(SignatureRequest.TransactionRequest))
+                var requestGroups = GetContext().Set<SignatureRequest>().Include(nameof(SignatureRequest.TransactionRequest))
                     .Include($"{nameof(SignatureRequest.TransactionRequest)}.{nameof(TransactionRequests.Policy)}")
                     .Include($"{nameof(SignatureRequest.TransactionRequest)}.{nameof(TransactionRequests.Policy)}.{nameof(Model.Policies.Policies.Clients)}")
                     .Include($"{nameof(SignatureRequest.TransactionRequest)}.{nameof(TransactionRequests.TransactionState)}")
@@ -138,7 +138,7 @@ namespace CustomerAccess.Repository.Repositories
 
                 // Each group becomes one AcceptanceDocumentationRequest, so a request appears once
                 // however many signature documents it has.
-                list.AddRange(tmp.Select(x => new AcceptanceDocumentationRequest { TransactionRequest = x.Key, Documents = x.Select(u => u).ToList() }).ToList());
+                list.AddRange(requestGroups.Select(x => new AcceptanceDocumentationRequest { TransactionRequest = x.Key, Documents = x.Select(u => u).ToList() }).ToList());
               return list;
             }
 
