@@ -46,7 +46,7 @@ namespace CustomerAccess.Repository.Repositories
             // when a request has no detail row, because TotalRowCount and PageCount still count
             // requests.
             transactions = GetOrderTransactionsBy(filter).Sort(transactions.AsQueryable()).ToList();
-            var serachResult =
+            return
                 new SearchResult<ITransaction>
                 {
                     Rows = transactions,
@@ -54,8 +54,6 @@ namespace CustomerAccess.Repository.Repositories
                     PageCount = transactionRequests.PageCount,
                     TotalRowCount = transactionRequests.TotalRowCount
                 };
-
-            return serachResult;
         }
 
         /// <summary>
