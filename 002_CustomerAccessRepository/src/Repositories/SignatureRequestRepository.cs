@@ -3,6 +3,7 @@ using System.Data.Entity;
 using System.Linq;
 using CustomerAccess.Interfaces.Data;
 using CustomerAccess.Model.Documentations;
+using CustomerAccess.Model.Enums;
 
 namespace CustomerAccess.Repository.Repositories
 {
@@ -17,7 +18,7 @@ namespace CustomerAccess.Repository.Repositories
             // Only requests whose transaction type id is 8 are returned, with policy, state and
             // type loaded.
             return GetContext().Set<SignatureRequest>().Include("TransactionRequest").Include("TransactionRequest.Policy")
-                               .Include("TransactionRequest.TransactionState").Include("TransactionRequest.TransactionType").Where(x => x.TransactionRequest.Policy.ApplicationId.Equals(applicationId) && x.TransactionRequest.TransactionType.Id == 8).ToList();
+                               .Include("TransactionRequest.TransactionState").Include("TransactionRequest.TransactionType").Where(x => x.TransactionRequest.Policy.ApplicationId.Equals(applicationId) && x.TransactionRequest.TransactionType.Id == (int)TransactionTypeEnum.AceptaciónDocumentación).ToList();
         }
 
         public IList<SignatureRequest> GetAllByPolicyPending(string policyNumber)

@@ -153,7 +153,7 @@ namespace CustomerAccess.Repository.Repositories
                 .Include($"{nameof(TransactionRequests.Policy)}.{nameof(Model.Policies.Policies.Clients)}")
                 .Include(nameof(TransactionRequests.TransactionType))
                 .Include(nameof(TransactionRequests.TransactionState))
-                .Where(t => t.TransactionType.Id == 1 || t.TransactionType.Id == 2 || t.TransactionType.Id == 3 || t.TransactionType.Id == 4 || t.TransactionType.Id == 5 || t.TransactionType.Id == 6 || t.TransactionType.Id == 7 || t.TransactionType.Id == 8)
+                .Where(t => t.TransactionType.Id == (int)TransactionTypeEnum.CambioDomicilioParticular || t.TransactionType.Id == (int)TransactionTypeEnum.CambioDomicilioFiscal || t.TransactionType.Id == (int)TransactionTypeEnum.CambioDomicilioCorrespondencia || t.TransactionType.Id == (int)TransactionTypeEnum.CambioTeléfonoParticular || t.TransactionType.Id == (int)TransactionTypeEnum.CambioTeléfonoCelular || t.TransactionType.Id == (int)TransactionTypeEnum.CambioTeléfonoLaboral || t.TransactionType.Id == (int)TransactionTypeEnum.CambioEmail || t.TransactionType.Id == (int)TransactionTypeEnum.AceptaciónDocumentación)
                 .AsQueryable();
 
             if (filter.TransactionTypes.HasValue)
