@@ -4,9 +4,8 @@ using CustomerAccess.Interfaces.Service;
 using CustomerAccess.Model.Clients;
 using CustomerAccess.Repository.Repositories;
 using CustomerAccess.Repository;
-using CustomerAccess.Services;
 
-namespace CustomerAccess.Model.Clients
+namespace CustomerAccess.Services
 {
     public class EMailsService : BaseService<EMails>, IEMailsService
     {
