@@ -5,6 +5,7 @@ using CustomerAccess.Repository;
 using System.Collections.Generic;
 using System.Linq;
 using CustomerAccess.Model.Clients;
+using CustomerAccess.Model.Enums;
 using CustomerAccess.Model.Policies;
 using CustomerAccess.Model.Transaction;
 
@@ -57,7 +58,7 @@ namespace CustomerAccess.Services
                     };
 
                     //Verifico si ya esta Pendiente => Rechazado
-                    ChangePhoneRequest cpr = context.ChangePhoneRequests.Where(x => x.TransactionRequest.Policy.ApplicationId.Equals(entity.TransactionRequest.Policy.ApplicationId) && !x.TransactionRequest.RequestEndDate.HasValue && x.TransactionRequest.TransactionType.Id == entity.TransactionRequest.TransactionType.Id && x.TransactionRequest.TransactionState.Id == 1).SingleOrDefault();
+                    ChangePhoneRequest cpr = context.ChangePhoneRequests.Where(x => x.TransactionRequest.Policy.ApplicationId.Equals(entity.TransactionRequest.Policy.ApplicationId) && !x.TransactionRequest.RequestEndDate.HasValue && x.TransactionRequest.TransactionType.Id == entity.TransactionRequest.TransactionType.Id && x.TransactionRequest.TransactionState.Id == (int)TransactionStateEnum.Pendiente).SingleOrDefault();
                     // The query above finds only an open state-1 request of the same policy and
                     // transaction type, not phone type. It runs before r is added, so r cannot
                     // match itself; two matches throw.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CustomerAccess.Interfaces.Service;
 using CustomerAccess.Model.Documentations;
+using CustomerAccess.Model.Enums;
 using System.Data.SqlClient;
 using CustomerAccess.Model.Policies;
 using CustomerAccess.Model.Transaction;
@@ -42,8 +43,8 @@ namespace CustomerAccess.Services
 
                 // Ids 2 and 8 are fixed lookup rows. SingleOrDefault leaves the property null when
                 // no row matches, and the policy stays null when the number does not match.
-                tr.TransactionState = ctx.TransactionStates.SingleOrDefault(x => x.Id == 2);
-                tr.TransactionType = ctx.TransactionTypes.SingleOrDefault(x => x.Id == 8);
+                tr.TransactionState = ctx.TransactionStates.SingleOrDefault(x => x.Id == (int)TransactionStateEnum.Aceptado);
+                tr.TransactionType = ctx.TransactionTypes.SingleOrDefault(x => x.Id == (int)TransactionTypeEnum.AceptaciónDocumentación);
                 tr.Policy = ctx.Policies.SingleOrDefault(x => x.PolicyNumber.Equals(policyNumber));
 
                 ctx.TransactionRequests.Add(tr);

@@ -3,6 +3,7 @@ using CustomerAccess.Interfaces.Data.Filters;
 using CustomerAccess.Interfaces.Data.Pager;
 using CustomerAccess.Model.Clients;
 using CustomerAccess.Model.Documentations;
+using CustomerAccess.Model.Enums;
 using CustomerAccess.Model.Interfaces;
 using CustomerAccess.Model.Transaction;
 using CustomerAccess.Repository;
@@ -174,7 +175,7 @@ namespace CustomerAccess.Services
                 PolicyNumber = item.TransactionRequest.Policy.PolicyNumber,
                 TransactionNumber = item.Id,
                 RequestDate = item.TransactionRequest.RequestDate.ToShortDateString(),
-                State = item.TransactionRequest.TransactionState.Id == 1 ? "Pendiente" : "Aprobada",
+                State = item.TransactionRequest.TransactionState.Id == (int)TransactionStateEnum.Pendiente ? "Pendiente" : "Aprobada",
                 TransactionChangeRequestType = item.TransactionRequest.TransactionType.Description,
                 TransactionChangeRequestTypeId = item.TransactionRequest.TransactionType.Id,
                 Address = item.Address,
@@ -197,7 +198,7 @@ namespace CustomerAccess.Services
                 PolicyNumber = item.TransactionRequest.Policy.PolicyNumber,
                 TransactionNumber = item.Id,
                 RequestDate = item.TransactionRequest.RequestDate.ToShortDateString(),
-                State = item.TransactionRequest.TransactionState.Id == 1 ? "Pendiente" : "Aprobada",
+                State = item.TransactionRequest.TransactionState.Id == (int)TransactionStateEnum.Pendiente ? "Pendiente" : "Aprobada",
                 TransactionChangeRequestType = item.TransactionRequest.TransactionType.Description,
                 TransactionChangeRequestTypeId = item.TransactionRequest.TransactionType.Id,
                 CountryCodeNumber = item.CountryCodeNumber,
@@ -217,7 +218,7 @@ namespace CustomerAccess.Services
                 PolicyNumber = item.TransactionRequest.Policy.PolicyNumber,
                 TransactionNumber = item.Id,
                 RequestDate = item.TransactionRequest.RequestDate.ToShortDateString(),
-                State = item.TransactionRequest.TransactionState.Id == 1 ? "Pendiente" : "Aprobada",
+                State = item.TransactionRequest.TransactionState.Id == (int)TransactionStateEnum.Pendiente ? "Pendiente" : "Aprobada",
                 TransactionChangeRequestType = item.TransactionRequest.TransactionType.Description,
                 TransactionChangeRequestTypeId = item.TransactionRequest.TransactionType.Id,
                 Email = item.Mail,
@@ -238,7 +239,7 @@ namespace CustomerAccess.Services
                 TransactionNumber = item.TransactionRequest.Id,
                 PolicyNumber = item.TransactionRequest.Policy.PolicyNumber,
                 RequestDate = item.TransactionRequest.RequestDate.ToShortDateString(),
-                State = item.TransactionRequest.TransactionState.Id == 1 ? "Pendiente" : "Aprobada",
+                State = item.TransactionRequest.TransactionState.Id == (int)TransactionStateEnum.Pendiente ? "Pendiente" : "Aprobada",
                 TransactionChangeRequestType = item.TransactionRequest.TransactionType.Description,
                 TransactionChangeRequestTypeId = item.TransactionRequest.TransactionType.Id,
                 ClientName = item.TransactionRequest.Policy.Clients.FullName,
