@@ -109,7 +109,7 @@ namespace CustomerAccess.Services.Reports
         protected override PdfPTable GenerateFooterMessage()
         {
             var table = GenerateTable(PageWidth, new float[] { 40, 60 });
-            table.AddCell(this.GenerateCell("Quedamos a su disposición y le enviamos un cordial saludo.", FontFactory.GetFont("Verdana", 10, Font.NORMAL, new BaseColor(0, 0, 0)), 0, 4, 2, 1, 0, -1, -1));
+            table.AddCell(this.GenerateCell("Quedamos a su disposición y le enviamos un cordial saludo.", FontFactory.GetFont("Verdana", 10, Font.NORMAL, new BaseColor(0, 0, 0)), Element.ALIGN_LEFT, Element.ALIGN_TOP, 2, 1, 0, -1, -1));
             return table;
         }
 

@@ -141,7 +141,7 @@ namespace CustomerAccess.Services.Reports
             phrase.Add(new Chunk(") ya sea por accidentes sufridos o contraídos por el hecho o en ocasión del trabajo, así como por cualquier otra causa.\n", ContentFont));
             phrase.Add(new Chunk("Esperando haber dado satisfactoria respuesta a su inquietud, aprovecho la oportunidad para saludarlo muy cordialmente. ", ContentFont));
 
-            var cell = GenerateCell("", ContentFont, 0, 4);
+            var cell = GenerateCell("", ContentFont, Element.ALIGN_LEFT, Element.ALIGN_TOP);
             cell.AddElement(phrase);
             table.AddCell(cell);
 
@@ -153,12 +153,12 @@ namespace CustomerAccess.Services.Reports
         {
             var pageWidth = PageWidth;
             var table = GenerateTable(pageWidth, 100);
-            table.AddCell(GenerateCell(_policy.Clients.FullName, _boldFont, 0, 4));
+            table.AddCell(GenerateCell(_policy.Clients.FullName, _boldFont, Element.ALIGN_LEFT, Element.ALIGN_TOP));
             table.AddCell(GenerateCell(string.Format("{0} - C.P.({1})", _policy.MailingAddress, _policy.MailingZipcode),
-                _boldFont, 0, 4));
+                _boldFont, Element.ALIGN_LEFT, Element.ALIGN_TOP));
             table.AddCell(GenerateCell(string.Format("{0} - {1}", _policy.MailingCity, _policy.MailingState),
-                _boldFont, 0, 4));
-            table.AddCell(GenerateCell("Argentina", _boldFont, 0, 4));
+                _boldFont, Element.ALIGN_LEFT, Element.ALIGN_TOP));
+            table.AddCell(GenerateCell("Argentina", _boldFont, Element.ALIGN_LEFT, Element.ALIGN_TOP));
 
             AddTable(table, Position.NONE);
         }
@@ -170,9 +170,9 @@ namespace CustomerAccess.Services.Reports
             // the right.
             var table = GenerateTable(pageWidth, 40, 60);
             table.AddCell("");
-            table.AddCell(GenerateCell(string.Format("Póliza N°: {0}", _policy.PolicyNumber), ContentFont, 0, 4));
+            table.AddCell(GenerateCell(string.Format("Póliza N°: {0}", _policy.PolicyNumber), ContentFont, Element.ALIGN_LEFT, Element.ALIGN_TOP));
             table.AddCell("");
-            table.AddCell(GenerateCell(string.Format("Asegurado: {0}", _policy.InsuredClient.FullName), ContentFont, 0, 4));
+            table.AddCell(GenerateCell(string.Format("Asegurado: {0}", _policy.InsuredClient.FullName), ContentFont, Element.ALIGN_LEFT, Element.ALIGN_TOP));
             table.AddCell("");
 
             AddTable(table, Position.NONE);

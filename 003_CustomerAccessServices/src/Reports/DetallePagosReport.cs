@@ -55,24 +55,24 @@ namespace CustomerAccess.Services.Reports
 		        // There are five columns, so the header and each payment must add exactly five
 		        // cells to keep rows aligned.
 		        table = GenerateTable(PageWidth, new float[] {13, 33, 15, 20, 20});
-                table.AddCell(GenerateCell("Póliza", fontHeader, 1, 4, 1, 1, 15, -1, -1));
-                table.AddCell(GenerateCell("Asegurado", fontHeader, 1, 4, 1, 1, 15, -1, -1));
-                table.AddCell(GenerateCell("Fecha", fontHeader, 1, 4, 1, 1, 15, -1, -1));
-                table.AddCell(GenerateCell("Importe", fontHeader, 1, 4, 1, 1, 15, -1, -1));
-                table.AddCell(GenerateCell("Medio", fontHeader, 1, 4, 1, 1, 15, -1, -1));
+                table.AddCell(GenerateCell("Póliza", fontHeader, Element.ALIGN_CENTER, Element.ALIGN_TOP, 1, 1, Rectangle.BOX, -1, -1));
+                table.AddCell(GenerateCell("Asegurado", fontHeader, Element.ALIGN_CENTER, Element.ALIGN_TOP, 1, 1, Rectangle.BOX, -1, -1));
+                table.AddCell(GenerateCell("Fecha", fontHeader, Element.ALIGN_CENTER, Element.ALIGN_TOP, 1, 1, Rectangle.BOX, -1, -1));
+                table.AddCell(GenerateCell("Importe", fontHeader, Element.ALIGN_CENTER, Element.ALIGN_TOP, 1, 1, Rectangle.BOX, -1, -1));
+                table.AddCell(GenerateCell("Medio", fontHeader, Element.ALIGN_CENTER, Element.ALIGN_TOP, 1, 1, Rectangle.BOX, -1, -1));
 
                 var fontDetail = FontFactory.GetFont("Calibri", 10, Font.NORMAL, new BaseColor(0, 0, 0));
 		        foreach (var payment in _payments)
 		        {
-                    table.AddCell(GenerateCell(payment.PolicyNumber, fontDetail, 0, 4, 1, 1, 15, -1, -1));
-                    table.AddCell(GenerateCell(payment.Policies.InsuredClient.FullName, fontDetail, 0, 4, 1, 1, 15, -1, -1));
+                    table.AddCell(GenerateCell(payment.PolicyNumber, fontDetail, Element.ALIGN_LEFT, Element.ALIGN_TOP, 1, 1, Rectangle.BOX, -1, -1));
+                    table.AddCell(GenerateCell(payment.Policies.InsuredClient.FullName, fontDetail, Element.ALIGN_LEFT, Element.ALIGN_TOP, 1, 1, Rectangle.BOX, -1, -1));
                     // A missing date or amount still adds an empty cell, so the row keeps its five
                     // cells.
-                    table.AddCell(GenerateCell(!payment.RDate.HasValue ? string.Empty : payment.RDate.Value.ToString("dd/MM/yyyy"), fontDetail, 1, 4, 1, 1, 15, -1, -1));
+                    table.AddCell(GenerateCell(!payment.RDate.HasValue ? string.Empty : payment.RDate.Value.ToString("dd/MM/yyyy"), fontDetail, Element.ALIGN_CENTER, Element.ALIGN_TOP, 1, 1, Rectangle.BOX, -1, -1));
                     // "$" and the amount share one cell, split 10/90. Spanish number formatting
                     // gives two decimals, so 1234.5 prints as "1.234,50".
-                    table.AddCell(CombineCells(GenerateCell("$", fontDetail, 0), GenerateCell(!payment.RAmount.HasValue ? string.Empty : payment.RAmount.Value.ToString("N", new CultureInfo("ES")), fontDetail, 2), 10, 90, 15));
-                    table.AddCell(GenerateCell(payment.PaymtMethod, fontDetail, 0, 4, 1, 1, 15, -1, -1));
+                    table.AddCell(CombineCells(GenerateCell("$", fontDetail, Element.ALIGN_LEFT), GenerateCell(!payment.RAmount.HasValue ? string.Empty : payment.RAmount.Value.ToString("N", new CultureInfo("ES")), fontDetail, Element.ALIGN_RIGHT), 10, 90, Rectangle.BOX));
+                    table.AddCell(GenerateCell(payment.PaymtMethod, fontDetail, Element.ALIGN_LEFT, Element.ALIGN_TOP, 1, 1, Rectangle.BOX, -1, -1));
 		        }
 
                 AddTable(table);
