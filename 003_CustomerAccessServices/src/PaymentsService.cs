@@ -48,9 +48,9 @@ namespace CustomerAccess.Services
                 var policiesService = new PoliciesService();
                 var detallePagosReport = new DetallePagosReport();
 
-                var policiesDataSource = policiesId.Count();
+                var policiesCount = policiesId.Count();
 
-                if (policiesDataSource > 0)
+                if (policiesCount > 0)
                 {
                     // The client name for the report is taken from the first policy only, looked
                     // up without an active filter, so all policies are assumed to share one
@@ -60,11 +60,11 @@ namespace CustomerAccess.Services
 
                     // One id uses the single-policy layout; two or more use the multi-policy
                     // layout, e.g. 3 ids give one combined report.
-                    if (policiesDataSource == 1)
+                    if (policiesCount == 1)
                     {
                         return detallePagosReport.Generate(clientName, policiesId[0], fromDate, toDate, user);
                     }
-                    else if (policiesDataSource > 1)
+                    else if (policiesCount > 1)
                     {
                         return detallePagosReport.GenerateMultiple(clientName, policiesId, fromDate, toDate, user);
                     }

@@ -71,13 +71,13 @@ namespace CustomerAccess.Services
         {
             var report = new AnnualSummaryReport();
 
-            var policiesDataSource = policiesId.Count();
+            var policiesCount = policiesId.Count();
 
-            if (policiesDataSource == 1)
+            if (policiesCount == 1)
             {
                 return report.Generate(policiesId[0], user);
             }
-            else if (policiesDataSource > 1)
+            else if (policiesCount > 1)
             {
                 return report.GenerateMultiple(policiesId, user);
             }
@@ -88,13 +88,13 @@ namespace CustomerAccess.Services
         {
             var report = new PolicyReport();
 
-            var policiesDataSource = policiesId.Count();
+            var policiesCount = policiesId.Count();
 
-            if (policiesDataSource == 1)
+            if (policiesCount == 1)
             {
                 return report.Generate(policiesId[0], user);
             }
-            else if (policiesDataSource > 1)
+            else if (policiesCount > 1)
             {
                 return report.GenerateMultiple(policiesId, user);
             }
@@ -105,15 +105,15 @@ namespace CustomerAccess.Services
         {
             var report = new CertificadoCoberturaReport();
 
-            var policiesDataSource = policiesId.Count();
+            var policiesCount = policiesId.Count();
 
-            if (policiesDataSource == 1)
+            if (policiesCount == 1)
             {
                 // An empty string is passed as the first argument to both the single and multiple
                 // certificate builders.
                 return report.Generate("", policiesId[0], user);
             }
-            else if (policiesDataSource > 1)
+            else if (policiesCount > 1)
             {
                 return report.GenerateMultiple("", policiesId, user);
             }
@@ -128,13 +128,13 @@ namespace CustomerAccess.Services
         {
             var report = new ClausulaNoRepeticionReport();
 
-            var policiesDataSource = policiesId.Count();
+            var policiesCount = policiesId.Count();
 
-            if (policiesDataSource == 1)
+            if (policiesCount == 1)
             {
                 return report.Generate("", policiesId[0], business, user);
             }
-            else if (policiesDataSource > 1)
+            else if (policiesCount > 1)
             {
                 return report.GenerateMultiple("", policiesId, business, user);
             }

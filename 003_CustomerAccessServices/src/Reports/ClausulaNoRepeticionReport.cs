@@ -36,8 +36,8 @@ namespace CustomerAccess.Services.Reports
         /// </summary>
         public Report Generate(string lp, string policyId, IDictionary<string, string> business, string user)
         {
-            UsersService _reportsService = new UsersService();
-            if (_reportsService.ValidateUserByAppId(policyId, user))
+            UsersService usersService = new UsersService();
+            if (usersService.ValidateUserByAppId(policyId, user))
             {
                 _policy = _policyService.GetPolicyId(null, policyId);
                 // Both clients are loaded here because AddClientData and AddInsuredClientData read
@@ -111,9 +111,9 @@ namespace CustomerAccess.Services.Reports
             var count = _business.Count;
             var str = "";
             var index = 0;
-            foreach (var key in _business)
+            foreach (var entry in _business)
             {
-                str += String.Format("{0} CUIT: {1}", key.Value, key.Key);
+                str += String.Format("{0} CUIT: {1}", entry.Value, entry.Key);
                 index++;
                 // The last entry also gets no separator, because index equals count there and both
                 // conditions fail.

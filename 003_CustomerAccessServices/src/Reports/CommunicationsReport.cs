@@ -23,17 +23,17 @@ namespace CustomerAccess.Services.Reports
         /// </summary>
         public Report Generate(string policyId, string user)
         {
-            UsersService _reportsService = new UsersService();
-            if (_reportsService.ValidateUserByAppId(policyId, user))
+            UsersService usersService = new UsersService();
+            if (usersService.ValidateUserByAppId(policyId, user))
             {
                 IPoliciesService _policyService = new PoliciesService();
                 var report = new Report
                 {
                     Extension = Report.ExtensionType.PDF
                 };
-                var num = _policyService.GetPolicyId(null, policyId).PolicyNumber.Trim();
-                report.Content = GetContent(num);
-                report.Name = string.Format("{0} {1}.pdf", ReportName, num);
+                var policyNumber = _policyService.GetPolicyId(null, policyId).PolicyNumber.Trim();
+                report.Content = GetContent(policyNumber);
+                report.Name = string.Format("{0} {1}.pdf", ReportName, policyNumber);
                 return report;
             }
             return null;
@@ -64,10 +64,10 @@ namespace CustomerAccess.Services.Reports
             };
         }
 
-        public MemoryStream GetContent(string policyId)
+        public MemoryStream GetContent(string policyNumber)
         {
             IDocumentLetterService _documentLetterService = new DocumentLetterService();
-            var documentLetter = _documentLetterService.GetDocumentLetterByPolicy(policyId);
+            var documentLetter = _documentLetterService.GetDocumentLetterByPolicy(policyNumber);
             if (documentLetter != null && documentLetter.Count > 0)
             {
                 // When several letters share the code, the highest Id is chosen, taken as the
