@@ -150,9 +150,9 @@ namespace CustomerAccess.Services
 
             var SignatureTextCell = new PdfPCell();
             SignatureTextCell.Border = 0;
-            var _p1 = new Paragraph("Juan Ejemplo", SignFont); _p1.Alignment = Element.ALIGN_CENTER; SignatureTextCell.AddElement(_p1);
-            var _p2 = new Paragraph("Gerente de Operaciones", SignFont); _p2.Alignment = Element.ALIGN_CENTER; SignatureTextCell.AddElement(_p2);
-            var _p3 = new Paragraph("Vida Individual", SignFont); _p3.Alignment = Element.ALIGN_CENTER; SignatureTextCell.AddElement(_p3);
+            var signerName = new Paragraph("Juan Ejemplo", SignFont); signerName.Alignment = Element.ALIGN_CENTER; SignatureTextCell.AddElement(signerName);
+            var signerPosition = new Paragraph("Gerente de Operaciones", SignFont); signerPosition.Alignment = Element.ALIGN_CENTER; SignatureTextCell.AddElement(signerPosition);
+            var signerArea = new Paragraph("Vida Individual", SignFont); signerArea.Alignment = Element.ALIGN_CENTER; SignatureTextCell.AddElement(signerArea);
             SignatureTable.AddCell(SignatureTextCell);
             SignatureTable.AddCell("");
 
@@ -197,31 +197,31 @@ namespace CustomerAccess.Services
             rootCell.HorizontalAlignment = Element.ALIGN_CENTER;
 
 
-            var _p1 = new Paragraph("Si tuviera alguna consulta, por favor no dude en contactarse con:", FooterFont); _p1.Alignment = Element.ALIGN_CENTER;
-            rootCell.AddElement(_p1);
-            Paragraph para2 = new Paragraph("- Su Life Planner", FooterFont);
+            var contactIntro = new Paragraph("Si tuviera alguna consulta, por favor no dude en contactarse con:", FooterFont); contactIntro.Alignment = Element.ALIGN_CENTER;
+            rootCell.AddElement(contactIntro);
+            Paragraph lifePlanner = new Paragraph("- Su Life Planner", FooterFont);
             // Copies FooterFont before shrinking it so the shared font keeps its size for the
             // other paragraphs.
             var font = new iTextSharp.text.Font(FooterFont);
             font.Size = 6;
-            para2.Add(new Chunk("® ", font));
-            para2.Add(new Chunk(string.Format(" {0}, Tel. {1}", Lp, LpTel), FooterFont));
-            para2.Alignment = Element.ALIGN_CENTER;
-            rootCell.AddElement(para2);
-            var _p2 = new Paragraph("- Departamento de Atención al Asegurado, Tel. 0-800-555-0100", FooterFont); _p2.Alignment = Element.ALIGN_CENTER;
-            rootCell.AddElement(_p2);
-            Paragraph para1 = new Paragraph("- E-mail: ", FooterFont); para1.Alignment = Element.ALIGN_CENTER;
+            lifePlanner.Add(new Chunk("® ", font));
+            lifePlanner.Add(new Chunk(string.Format(" {0}, Tel. {1}", Lp, LpTel), FooterFont));
+            lifePlanner.Alignment = Element.ALIGN_CENTER;
+            rootCell.AddElement(lifePlanner);
+            var customerService = new Paragraph("- Departamento de Atención al Asegurado, Tel. 0-800-555-0100", FooterFont); customerService.Alignment = Element.ALIGN_CENTER;
+            rootCell.AddElement(customerService);
+            Paragraph email = new Paragraph("- E-mail: ", FooterFont); email.Alignment = Element.ALIGN_CENTER;
             Anchor anchor1 = new Anchor("atencionalasegurado@aseguradora.example", LinkFont);
             anchor1.Reference = "mailto:atencionalasegurado@aseguradora.example";
-            para1.Add(anchor1);
-            rootCell.AddElement(para1);
-            var _p4 = new Paragraph("N° de Inscripción SSN: 00000", FooterFont); _p4.Alignment = Element.ALIGN_CENTER;
-            rootCell.AddElement(_p4);
-            Paragraph para3 = new Paragraph("- Superintendencia de Seguros de la Nación: 0800-666-8400 ", FooterFont); para3.Alignment = Element.ALIGN_CENTER;
+            email.Add(anchor1);
+            rootCell.AddElement(email);
+            var ssnRegistration = new Paragraph("N° de Inscripción SSN: 00000", FooterFont); ssnRegistration.Alignment = Element.ALIGN_CENTER;
+            rootCell.AddElement(ssnRegistration);
+            Paragraph superintendence = new Paragraph("- Superintendencia de Seguros de la Nación: 0800-666-8400 ", FooterFont); superintendence.Alignment = Element.ALIGN_CENTER;
             Anchor anchor2 = new Anchor("www.ssn.gob.ar", LinkFont);
             anchor2.Reference = "https://www.ssn.gob.ar";
-            para3.Add(anchor2);
-            rootCell.AddElement(para3);
+            superintendence.Add(anchor2);
+            rootCell.AddElement(superintendence);
 
             rootTable.AddCell(rootCell);
 
