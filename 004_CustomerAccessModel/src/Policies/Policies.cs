@@ -265,16 +265,16 @@ namespace CustomerAccess.Model.Policies
         public decimal? TotFunds {
             get
             {
-                var maing = FundsMainAccount;
-                var addg = FundsAdditional;
+                var main = FundsMainAccount;
+                var additional = FundsAdditional;
 
                 // Unlike TotRescue, a missing amount in either account makes the total unknown
                 // instead of counting as zero. Example: main 100, additional null gives null, not
                 // 100.
-                if (maing == null || addg == null) {
+                if (main == null || additional == null) {
                     return null;
                 } else {
-                    return maing + addg;
+                    return main + additional;
                 }
             }
         }
