@@ -388,8 +388,6 @@ namespace CustomerAccess.Model.Policies
             {
                 // Both accounts must have a value; otherwise the total is null rather than a
                 // partial sum.
-                var FondoGarantCtaPpal = this.FondoGarantCtaPpal;
-                var FondoGarantCtaAdic = this.FondoGarantCtaAdic;
                 if (FondoGarantCtaPpal == null || FondoGarantCtaAdic == null)
                 {
                     return default(double?);
@@ -406,11 +404,8 @@ namespace CustomerAccess.Model.Policies
         {
             get
             {
-                double? RescateGarantCtaPpal = this.RescateGarantCtaPpal;
-                double? RescateGarantCtaAdic = this.RescateGarantCtaAdic;
                 // First the two account rescues are added, null if either is missing.
                 double? nullable = RescateGarantCtaPpal != null && RescateGarantCtaAdic != null ? (double?)(RescateGarantCtaPpal + RescateGarantCtaAdic) : default(double?);
-                double? RescateGarantProrSald = this.RescateGarantProrSald;
                 // The extended or paid-up rescue must also be present, so a null in any of the
                 // three parts yields null. Example: 10, 20 and 5 give 35; 10, 20 and null give
                 // null.
