@@ -405,11 +405,11 @@ namespace CustomerAccess.Model.Policies
             get
             {
                 // First the two account rescues are added, null if either is missing.
-                double? nullable = RescateGarantCtaPpal != null && RescateGarantCtaAdic != null ? (double?)(RescateGarantCtaPpal + RescateGarantCtaAdic) : default(double?);
+                double? accountsTotal = RescateGarantCtaPpal != null && RescateGarantCtaAdic != null ? RescateGarantCtaPpal + RescateGarantCtaAdic : default(double?);
                 // The extended or paid-up rescue must also be present, so a null in any of the
                 // three parts yields null. Example: 10, 20 and 5 give 35; 10, 20 and null give
                 // null.
-                return !(nullable != null && RescateGarantProrSald != null) ? default(double?) : (nullable + RescateGarantProrSald);
+                return !(accountsTotal != null && RescateGarantProrSald != null) ? default(double?) : (accountsTotal + RescateGarantProrSald);
             }
         }
 
