@@ -86,7 +86,7 @@ namespace CustomerAccess.Model.Documentations
             get
             {
                 int days = 0;
-                DateTime ncheckDate;
+                DateTime checkDate;
 
                 // Any recorded download, first or last, ends the notification regardless of the
                 // window.
@@ -106,10 +106,10 @@ namespace CustomerAccess.Model.Documentations
                 // Requires ProccessDate to be set for letters never downloaded. Example: processed
                 // 10 days ago with Download = 15 gives a check date 5 days ahead, so the result is
                 // 1.
-                ncheckDate = ProccessDate.Value.Date.AddDays(days);
+                checkDate = ProccessDate.Value.Date.AddDays(days);
 
                 // Inclusive comparison: the last day of the window still notifies.
-                return DateTime.Today.Date <= ncheckDate ? 1 : 0;
+                return DateTime.Today.Date <= checkDate ? 1 : 0;
             }
         }
     }
