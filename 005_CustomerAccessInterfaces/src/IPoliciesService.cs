@@ -16,7 +16,7 @@ namespace CustomerAccess.Interfaces
         /// Lookup by id; the nullable status allows the lookup to be made without a status
         /// condition.
         /// </summary>
-        Policies GetPolicyId(bool? status, string id);
+        Policies GetPolicyId(bool? isActive, string id);
         Policies GetPolicy(string id);
         ICollection<Policies> GetPolicyAll();
         ICollection<Policies> GetStatusPolicies(string status, string clientid);
